@@ -649,8 +649,6 @@ namespace MagnetometerViewer
         {
             string path = pathWithoutExtension + ".xlsx";
 
-            // add licence context
-            ExcelPackage.LicenseContext = LicenseContext.Commercial;
 
 
             using (var package = new ExcelPackage())
@@ -1010,8 +1008,6 @@ namespace MagnetometerViewer
             string path = pathWithoutExtension + ".xlsx";
 
 
-            // add licence context
-            ExcelPackage.LicenseContext = LicenseContext.Commercial;
 
 
             using (var package = new ExcelPackage())

@@ -482,7 +482,7 @@ namespace MagnetometerViewer
                 endfreqs[i] = appSettings.FrequenciesHi[i];
             }
 
-            Cursor.Current = Cursors.WaitCursor;
+            System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
             
             for (int i = 0; i < MMdata.NofMeasurements; i++)
             { 
@@ -644,7 +644,7 @@ namespace MagnetometerViewer
                     startfreqs[i] = appSettings.FrequenciesLow[i];
                 }
 
-                Cursor.Current = Cursors.WaitCursor;
+                System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
 
                 for (int i = 0; i < N; i++)
                 {
@@ -711,7 +711,7 @@ namespace MagnetometerViewer
             // one selected by the scroll bar.
             MS = MMdata.samples[PlottedSample];
             label3.Text = "Sample Number:";
-            Cursor.Current = Cursors.Default;
+            System.Windows.Forms.Cursor.Current = Cursors.Default;
             CalcButton.Enabled = true;
             FFTWindowSelector.Enabled = true;
             MaskSelector.Enabled = true;

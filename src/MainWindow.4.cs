@@ -3,7 +3,6 @@ using System.Drawing.Printing;
 using System.Numerics;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
-using OfflineFileAnalyzer;
 
 namespace MagnetometerViewer
 {

@@ -372,7 +372,7 @@ namespace MagnetometerViewer
             }
             else // user wishes to connect to the device
             {
-                Cursor.Current = Cursors.WaitCursor;
+                System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
                 CONNECTbutton.Enabled = false;
                 SerialStatusLabel.Text = "Connecting...";
                 SerialStatusLabel.Refresh();
@@ -401,7 +401,7 @@ namespace MagnetometerViewer
                         _serialPort.DiscardInBuffer();
                         _serialPort.Close();
                     }
-                    Cursor.Current = Cursors.Default;
+                    System.Windows.Forms.Cursor.Current = Cursors.Default;
                     CONNECTbutton.Enabled = true;
                     BatteryPictureBox.Visible = false;
                     BatPercentLabel.Visible = false;
@@ -534,7 +534,7 @@ namespace MagnetometerViewer
                 DeviceSettingsButton.Enabled = true;
                 SampleButt.Enabled = true;
 
-                DeviceCalData.DeviceID = (UInt32)deviceinfos.ID;
+                DeviceCalData.DeviceID = deviceinfos.ID;
                 err = DeviceCalData.getCalDataFromDevice(_serialPort);
                 if (err == -1) MessageBox.Show("Old Firmware (no cal readout); using default calibration values");
                 if (err == -2) MessageBox.Show("Unknown cal readout error; using default calibration values");

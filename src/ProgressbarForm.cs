@@ -11,7 +11,6 @@ using System.Net.NetworkInformation;
 using System.Numerics;
 using OfficeOpenXml;
 using OfficeOpenXml.Drawing;
-using OfficeOpenXml.Drawing.Chart.ChartEx;
 using MathNet.Numerics.Distributions;
 
 
