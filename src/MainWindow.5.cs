@@ -1,0 +1,136 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Windows.Forms.DataVisualization.Charting;
+
+namespace MagnetometerViewer
+{
+    public partial class MainWindow : Form
+    {
+        private void setupExposurePlot()
+        {
+            ExposureIndexPlot.Series.Clear();
+            Series exposure = new Series
+            {
+                Name = "ExposureIndexSeries",
+                Color = Color.DarkRed,
+                IsVisibleInLegend = true,
+                LegendText = "Exposure Index",
+                IsXValueIndexed = true,
+                ChartType = SeriesChartType.Point,
+                MarkerSize = 8,
+                XValueType = ChartValueType.DateTime
+            };
+            ExposureIndexPlot.Series.Add(exposure);
+            ExposureIndexPlot.ChartAreas[0].AxisX.LabelStyle.Format = "dd/MM/yyyy HH:mm:ss";
+            ExposureIndexPlot.ChartAreas[0].AxisY.Maximum = double.NaN;
+            // An empty title lets the next sample name the mask it was computed with.
+            if (MMdata.TL_ScaleOrMask == "Linear" || MMdata.TL_ScaleOrMask == "Logarithmic")
+                ExposureIndexPlot.ChartAreas[0].AxisY.Title = "";
+            else
+                ExposureIndexPlot.ChartAreas[0].AxisY.Title = MMdata.TL_ScaleOrMask + " [%]";
+        }
+
+        /// <summary>
+        /// True when a band of NofBins bins is narrower than the main lobe of the selected window
+        /// (3 bins rectangular, 11 flat-top, 9 Blackman-Harris): a tone in it spreads beyond the
+        /// band, so summing its bins would not give the tone's level and the centre bin is used.
+        /// </summary>
+        private bool CheckSkipIntegration(int NofBins, int window, int firstBin)
+        {
+            int halfLobe = 1;
+            if (window == FFTWindow.Blackman)
+                halfLobe = 5;
+            else if (window == FFTWindow.Hanning)
+                halfLobe = 4;
+            return NofBins < 2 * halfLobe + 1;
+        }
+
+        /// <summary>
+        /// Reads the settings file again and shows its display options on the controls.
+        /// </summary>
+        public void ApplyMainWinSettings()
+        {
+            appSettings.init_fromFile("LOCAL");
+            checkBoxMarker.Checked = appSettings.showMarkers;
+            checkBoxLegend.Checked = appSettings.showLegend;
+            checkBoxX.Checked = appSettings.ShowXaxis;
+            checkBoxY.Checked = appSettings.ShowYaxis;
+            checkBoxZ.Checked = appSettings.ShowZaxis;
+            checkBoxTot.Checked = appSettings.ShowTotal;
+            DCoffsBox.Checked = appSettings.RemoveDCoffset;
+            FFTWindowSelector.SelectedIndex = Math.Max(0, FFTWindowSelector.Items.IndexOf(appSettings.FFTWindowSetting));
+            MaskSelector.SelectedIndex = Math.Max(0, MaskSelector.Items.IndexOf(appSettings.ScaleMaskSetting));
+        }
+
+        private void StoreMainWinSettings(ELFUtilityApplicationSettings settings)
+        {
+            settings.showMarkers = checkBoxMarker.Checked;
+            settings.showLegend = checkBoxLegend.Checked;
+            settings.ShowXaxis = checkBoxX.Checked;
+            settings.ShowYaxis = checkBoxY.Checked;
+            settings.ShowZaxis = checkBoxZ.Checked;
+            settings.ShowTotal = checkBoxTot.Checked;
+            settings.RemoveDCoffset = DCoffsBox.Checked;
+            settings.FFTWindowSetting = FFTWindowSelector.Text;
+            settings.ScaleMaskSetting = MaskSelector.Text;
+        }
+
+        private void PlotWaitTimer_Tick(object sender, EventArgs e)
+        {
+            // The timeline computed by CalcButton_Click is plotted once its task has finished.
+            if (TLProgress == -1)
+            {
+                PlotWaitTimer.Stop();
+                PlottimeLine();
+            }
+        }
+
+        /// <summary>
+        /// Loads a .mmm file with its calibration, shows its first sample and starts the timeline.
+        /// Returns false, and keeps the data shown before, when the file cannot be read.
+        /// </summary>
+        private bool LoadMeasurementFile(string fileName)
+        {
+            MM_Load_Save_File loader = new MM_Load_Save_File();
+            CalibrationClass fileCalData = new CalibrationClass();
+            MagnetometerMeasurementData fileData = loader.Load_MMM_File(fileCalData, fileName);
+            if (fileData == null || fileData.isempty || fileData.errorcode != 0)
+                return false;
+            MMdata = fileData;
+            DeviceCalData = fileCalData;
+            DeviceCalData.build_FFTcoefficients();
+            RAWdata = null;
+            PlottedSample = 0;
+            MyScrollBar.Value = 0;
+            MyScrollBar.Maximum = MMdata.NofMeasurements - 1;
+            DownloadInfoLabel.Text = MMdata.NofMeasurements.ToString() + " samples loaded from file";
+            update_FFTandTimePlots();
+            CalcButton_Click(this, EventArgs.Empty);
+            return true;
+        }
+
+        public void LoadFileBatchProcessor(string fileName)
+        {
+            LoadMeasurementFile(fileName);
+        }
+
+        /// <summary>
+        /// True while the timeline of the loaded file is still being computed or plotted.
+        /// </summary>
+        public bool batch_isBusy()
+        {
+            return !CalcButton.Enabled;
+        }
+
+        /// <summary>
+        /// Writes the timeline of the loaded file as .xlsx and .csv beside fileName.
+        /// </summary>
+        public void ExportTimeLineBatch(string fileName)
+        {
+            MM_Load_Save_File saver = new MM_Load_Save_File();
+            saver.VersionInfo = THIS_ELF_PCUTILITY_VERSION;
+            saver.SaveTimeline(MMdata, appSettings, TimeLinePlot, DateTime.MinValue, DateTime.MaxValue, fileName);
+        }
+    }
+}
