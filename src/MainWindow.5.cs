@@ -76,6 +76,15 @@ namespace MagnetometerViewer
             settings.ScaleMaskSetting = MaskSelector.Text;
         }
 
+        private void DeviceSettingsButton_Click(object sender, EventArgs e)
+        {
+            DeviceSettingsForm settingsForm = new DeviceSettingsForm(this);
+            settingsForm._serialPort = _serialPort;
+            settingsForm.devInf = deviceinfos;
+            settingsForm.CalDataInfo = DeviceCalData;
+            settingsForm.ShowDialog();
+        }
+
         private void PlotWaitTimer_Tick(object sender, EventArgs e)
         {
             // The timeline computed by CalcButton_Click is plotted once its task has finished.

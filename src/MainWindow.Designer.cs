@@ -27,7 +27,6 @@ namespace MagnetometerViewer
             this.SearchButton = new System.Windows.Forms.Button();
             this.CONNECTbutton = new System.Windows.Forms.Button();
             this.SerialStatusLabel = new System.Windows.Forms.Label();
-            this.DevInfoLabel = new System.Windows.Forms.Label();
             this.BatteryPictureBox = new System.Windows.Forms.PictureBox();
             this.BatPercentLabel = new System.Windows.Forms.Label();
             this.BatVoltageLabel = new System.Windows.Forms.Label();
@@ -138,7 +137,6 @@ namespace MagnetometerViewer
             this.AcqGroupBox.Controls.Add(this.BatVoltageLabel);
             this.AcqGroupBox.Controls.Add(this.BatPercentLabel);
             this.AcqGroupBox.Controls.Add(this.BatteryPictureBox);
-            this.AcqGroupBox.Controls.Add(this.DevInfoLabel);
             this.AcqGroupBox.Controls.Add(this.SerialStatusLabel);
             this.AcqGroupBox.Controls.Add(this.CONNECTbutton);
             this.AcqGroupBox.Controls.Add(this.SearchButton);
@@ -188,13 +186,6 @@ namespace MagnetometerViewer
             this.SerialStatusLabel.Name = "SerialStatusLabel";
             this.SerialStatusLabel.Text = "disconnected";
             // 
-            // DevInfoLabel
-            // 
-            this.DevInfoLabel.Location = new System.Drawing.Point(10, 100);
-            this.DevInfoLabel.Size = new System.Drawing.Size(258, 18);
-            this.DevInfoLabel.Name = "DevInfoLabel";
-            this.DevInfoLabel.Text = "";
-            // 
             // BatteryPictureBox
             // 
             this.BatteryPictureBox.Location = new System.Drawing.Point(10, 120);
@@ -228,6 +219,7 @@ namespace MagnetometerViewer
             this.DeviceSettingsButton.TabIndex = 4;
             this.DeviceSettingsButton.Text = "Device Settings";
             this.DeviceSettingsButton.Enabled = false;
+            this.DeviceSettingsButton.Click += new System.EventHandler(this.DeviceSettingsButton_Click);
             this.DeviceSettingsButton.UseVisualStyleBackColor = true;
             // 
             // groupBox2

@@ -210,8 +210,8 @@ namespace System.Windows.Forms.DataVisualization.Charting
                     for (int i = 0; i < s.Points.Count; i++)
                     {
                         DataPoint p = s.Points[i];
-                        double x = XPosition(s, i);
-                        xmin = Math.Min(xmin, x); xmax = Math.Max(xmax, x);
+                        double x = XPosition(s, i), pad = s.IsXValueIndexed ? 0.5 : 0;
+                        xmin = Math.Min(xmin, x - pad); xmax = Math.Max(xmax, x + pad);
                         if (p.IsEmpty || double.IsNaN(p.YValues[0]) || double.IsInfinity(p.YValues[0])) continue;
                         ymin = Math.Min(ymin, p.YValues[0]); ymax = Math.Max(ymax, p.YValues[0]);
                     }
