@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Media;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 
@@ -92,7 +93,124 @@ namespace MagnetometerViewer
             {
                 PlotWaitTimer.Stop();
                 PlottimeLine();
+                checkBoxMarker_CheckedChanged(sender, e);
             }
+        }
+
+        private void LoadButton_Click(object sender, EventArgs e)
+        {
+            LoadMeasurementFile("");
+        }
+
+        private void SaveButton_Click(object sender, EventArgs e)
+        {
+            if (RAWdata == null)
+            {
+                SystemSounds.Beep.Play();
+                return;
+            }
+            new MM_Load_Save_File().SaveRAWdata(RAWdata, DeviceCalData);
+        }
+
+        private void button3_Click(object sender, EventArgs e)
+        {
+            if (MMdata.NofMeasurements == 0)
+            {
+                SystemSounds.Beep.Play();
+                return;
+            }
+            new MM_Load_Save_File().SavePlots(MS, DCoffsBox.Checked);
+        }
+
+        /// <summary>
+        /// Start and end of the export: the date/time pickers with checkBoxExportSelection, else all samples.
+        /// </summary>
+        private DateTime ExportStart()
+        {
+            return checkBoxExportSelection.Checked ? StartDatePicker.Value.Date + StartTimePicker.Value.TimeOfDay : DateTime.MinValue;
+        }
+
+        private DateTime ExportStop()
+        {
+            return checkBoxExportSelection.Checked ? StopDatePicker.Value.Date + StopTimePicker.Value.TimeOfDay : DateTime.MaxValue;
+        }
+
+        private void ExportTimelineButton_Click(object sender, EventArgs e)
+        {
+            if (MMdata.NofMeasurements == 0)
+            {
+                SystemSounds.Beep.Play();
+                return;
+            }
+            MM_Load_Save_File saver = new MM_Load_Save_File();
+            saver.VersionInfo = THIS_ELF_PCUTILITY_VERSION;
+            saver.SaveTimeline(MMdata, appSettings, TimeLinePlot, ExportStart(), ExportStop(), "");
+        }
+
+        private void ExportGPSButton_Click(object sender, EventArgs e)
+        {
+            if (MMdata.NofMeasurements == 0)
+            {
+                SystemSounds.Beep.Play();
+                return;
+            }
+            if (new MM_Load_Save_File().SaveKML(MMdata, ExportStart(), ExportStop()) == -2)
+                MessageBox.Show("No sample has a GPS position accurate enough to be exported.");
+        }
+
+        private void ResetDatePickersButton_Click(object sender, EventArgs e)
+        {
+            if (MMdata.NofMeasurements == 0)
+                return;
+            DateTime first = MMdata.samples[0].dateTime;
+            DateTime last = MMdata.samples[MMdata.NofMeasurements - 1].dateTime;
+            StartDatePicker.Value = first;
+            StartTimePicker.Value = first;
+            StopDatePicker.Value = last;
+            StopTimePicker.Value = last;
+        }
+
+        private void ApplicationSettingsButton_Click(object sender, EventArgs e)
+        {
+            // The window saves the settings file as it closes, display options included.
+            StoreMainWinSettings(appSettings);
+            new ApplicationSettingsWindow(appSettings, this).ShowDialog();
+            appSettings.init_fromFile("LOCAL");
+        }
+
+        private void calibrationManagerToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (DeviceCalData.getCalDataFromFile() != 0)
+                return;
+            DeviceCalData.build_FFTcoefficients();
+            if (MMdata.NofMeasurements > PlottedSample)
+                update_FFTandTimePlots();
+        }
+
+        private void batchProcessorToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            new BatchProcessorForm(this).ShowDialog();
+        }
+
+        private void DisplayOptions_CheckedChanged(object sender, EventArgs e)
+        {
+            // Not while the timeline is computed: that task works through MS.
+            if (MMdata.NofMeasurements > PlottedSample && TLProgress == -1)
+                update_FFTandTimePlots();
+        }
+
+        private void checkBoxLegend_CheckedChanged(object sender, EventArgs e)
+        {
+            foreach (Chart chart in new[] { MyTimeDomainPlot, MyFFTPlot, IMUPlot, TimeLinePlot, ExposureIndexPlot })
+            {
+                chart.Legends[0].Enabled = checkBoxLegend.Checked;
+                chart.Invalidate();
+            }
+        }
+
+        private void checkBoxMarker_CheckedChanged(object sender, EventArgs e)
+        {
+            TimeLinePlot.Series["TimeLineSeries_MARKER"].Enabled = checkBoxMarker.Checked;
         }
 
         /// <summary>
@@ -129,7 +247,7 @@ namespace MagnetometerViewer
         /// </summary>
         public bool batch_isBusy()
         {
-            return !CalcButton.Enabled;
+            return PlotWaitTimer.Enabled;
         }
 
         /// <summary>
@@ -137,6 +255,9 @@ namespace MagnetometerViewer
         /// </summary>
         public void ExportTimeLineBatch(string fileName)
         {
+            // A file that could not be loaded leaves the data before it, which is not exported under its name.
+            if (MMdata.filename != fileName)
+                return;
             MM_Load_Save_File saver = new MM_Load_Save_File();
             saver.VersionInfo = THIS_ELF_PCUTILITY_VERSION;
             saver.SaveTimeline(MMdata, appSettings, TimeLinePlot, DateTime.MinValue, DateTime.MaxValue, fileName);

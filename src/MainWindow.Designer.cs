@@ -322,6 +322,7 @@ namespace MagnetometerViewer
             this.LoadButton.Name = "LoadButton";
             this.LoadButton.TabIndex = 9;
             this.LoadButton.Text = "Load .mmm File";
+            this.LoadButton.Click += new System.EventHandler(this.LoadButton_Click);
             this.LoadButton.UseVisualStyleBackColor = true;
             // 
             // SaveButton
@@ -331,6 +332,7 @@ namespace MagnetometerViewer
             this.SaveButton.Name = "SaveButton";
             this.SaveButton.TabIndex = 10;
             this.SaveButton.Text = "Save .mmm File";
+            this.SaveButton.Click += new System.EventHandler(this.SaveButton_Click);
             this.SaveButton.UseVisualStyleBackColor = true;
             // 
             // button3
@@ -340,6 +342,7 @@ namespace MagnetometerViewer
             this.button3.Name = "button3";
             this.button3.TabIndex = 11;
             this.button3.Text = "Export Plot";
+            this.button3.Click += new System.EventHandler(this.button3_Click);
             this.button3.UseVisualStyleBackColor = true;
             // 
             // ExportTimelineButton
@@ -349,6 +352,7 @@ namespace MagnetometerViewer
             this.ExportTimelineButton.Name = "ExportTimelineButton";
             this.ExportTimelineButton.TabIndex = 12;
             this.ExportTimelineButton.Text = "Export Timeline";
+            this.ExportTimelineButton.Click += new System.EventHandler(this.ExportTimelineButton_Click);
             this.ExportTimelineButton.UseVisualStyleBackColor = true;
             // 
             // ExportGPSButton
@@ -358,6 +362,7 @@ namespace MagnetometerViewer
             this.ExportGPSButton.Name = "ExportGPSButton";
             this.ExportGPSButton.TabIndex = 13;
             this.ExportGPSButton.Text = "Export GPS (KML)";
+            this.ExportGPSButton.Click += new System.EventHandler(this.ExportGPSButton_Click);
             this.ExportGPSButton.UseVisualStyleBackColor = true;
             // 
             // groupBox1
@@ -438,6 +443,7 @@ namespace MagnetometerViewer
             this.ResetDatePickersButton.Name = "ResetDatePickersButton";
             this.ResetDatePickersButton.TabIndex = 19;
             this.ResetDatePickersButton.Text = "Reset to first and last sample";
+            this.ResetDatePickersButton.Click += new System.EventHandler(this.ResetDatePickersButton_Click);
             this.ResetDatePickersButton.UseVisualStyleBackColor = true;
             // 
             // groupBox4
@@ -468,6 +474,7 @@ namespace MagnetometerViewer
             this.checkBoxX.TabIndex = 20;
             this.checkBoxX.Text = "X";
             this.checkBoxX.Checked = true;
+            this.checkBoxX.CheckedChanged += new System.EventHandler(this.DisplayOptions_CheckedChanged);
             // 
             // checkBoxY
             // 
@@ -477,6 +484,7 @@ namespace MagnetometerViewer
             this.checkBoxY.TabIndex = 21;
             this.checkBoxY.Text = "Y";
             this.checkBoxY.Checked = true;
+            this.checkBoxY.CheckedChanged += new System.EventHandler(this.DisplayOptions_CheckedChanged);
             // 
             // checkBoxZ
             // 
@@ -486,6 +494,7 @@ namespace MagnetometerViewer
             this.checkBoxZ.TabIndex = 22;
             this.checkBoxZ.Text = "Z";
             this.checkBoxZ.Checked = true;
+            this.checkBoxZ.CheckedChanged += new System.EventHandler(this.DisplayOptions_CheckedChanged);
             // 
             // checkBoxTot
             // 
@@ -495,6 +504,7 @@ namespace MagnetometerViewer
             this.checkBoxTot.TabIndex = 23;
             this.checkBoxTot.Text = "Total";
             this.checkBoxTot.Checked = true;
+            this.checkBoxTot.CheckedChanged += new System.EventHandler(this.DisplayOptions_CheckedChanged);
             // 
             // checkBoxPeak
             // 
@@ -506,6 +516,7 @@ namespace MagnetometerViewer
             this.checkBoxPeak.Checked = true;
             this.checkBoxPeak.Visible = false;
             this.checkBoxPeak.Enabled = false;
+            this.checkBoxPeak.CheckedChanged += new System.EventHandler(this.DisplayOptions_CheckedChanged);
             // 
             // DCoffsBox
             // 
@@ -514,6 +525,7 @@ namespace MagnetometerViewer
             this.DCoffsBox.Name = "DCoffsBox";
             this.DCoffsBox.TabIndex = 25;
             this.DCoffsBox.Text = "Remove DC offset";
+            this.DCoffsBox.CheckedChanged += new System.EventHandler(this.DisplayOptions_CheckedChanged);
             // 
             // checkBoxLegend
             // 
@@ -523,6 +535,7 @@ namespace MagnetometerViewer
             this.checkBoxLegend.TabIndex = 26;
             this.checkBoxLegend.Text = "Legend";
             this.checkBoxLegend.Checked = true;
+            this.checkBoxLegend.CheckedChanged += new System.EventHandler(this.checkBoxLegend_CheckedChanged);
             // 
             // checkBoxMarker
             // 
@@ -532,6 +545,7 @@ namespace MagnetometerViewer
             this.checkBoxMarker.TabIndex = 27;
             this.checkBoxMarker.Text = "Timeline markers";
             this.checkBoxMarker.Checked = true;
+            this.checkBoxMarker.CheckedChanged += new System.EventHandler(this.checkBoxMarker_CheckedChanged);
             // 
             // label4
             // 
@@ -589,6 +603,7 @@ namespace MagnetometerViewer
             this.ApplicationSettingsButton.Name = "ApplicationSettingsButton";
             this.ApplicationSettingsButton.TabIndex = 30;
             this.ApplicationSettingsButton.Text = "Application Settings";
+            this.ApplicationSettingsButton.Click += new System.EventHandler(this.ApplicationSettingsButton_Click);
             this.ApplicationSettingsButton.UseVisualStyleBackColor = true;
             // 
             // VersionLabel
@@ -850,11 +865,13 @@ namespace MagnetometerViewer
             // 
             this.loadmmmFileToolStripMenuItem.Name = "loadmmmFileToolStripMenuItem";
             this.loadmmmFileToolStripMenuItem.Text = "Load .mmm File...";
+            this.loadmmmFileToolStripMenuItem.Click += new System.EventHandler(this.LoadButton_Click);
             // 
             // saveFilemmmToolStripMenuItem
             // 
             this.saveFilemmmToolStripMenuItem.Name = "saveFilemmmToolStripMenuItem";
             this.saveFilemmmToolStripMenuItem.Text = "Save .mmm File...";
+            this.saveFilemmmToolStripMenuItem.Click += new System.EventHandler(this.SaveButton_Click);
             // 
             // toolsToolStripMenuItem
             // 
@@ -868,11 +885,13 @@ namespace MagnetometerViewer
             // 
             this.calibrationManagerToolStripMenuItem.Name = "calibrationManagerToolStripMenuItem";
             this.calibrationManagerToolStripMenuItem.Text = "Calibration Manager...";
+            this.calibrationManagerToolStripMenuItem.Click += new System.EventHandler(this.calibrationManagerToolStripMenuItem_Click);
             // 
             // batchProcessorToolStripMenuItem
             // 
             this.batchProcessorToolStripMenuItem.Name = "batchProcessorToolStripMenuItem";
             this.batchProcessorToolStripMenuItem.Text = "Batch Processor...";
+            this.batchProcessorToolStripMenuItem.Click += new System.EventHandler(this.batchProcessorToolStripMenuItem_Click);
             // 
             // PlotWaitTimer
             // 

@@ -49,7 +49,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         internal Rectangle PlotRectangle()
         {
             bool legend = Legends.Count > 0 && Legends[0].Enabled;
-            return new Rectangle(70, 12, Math.Max(10, Width - 70 - (legend ? 160 : 15)), Math.Max(10, Height - 12 - 50));
+            return new Rectangle(70, 12, Math.Max(10, Width - 70 - (legend ? 200 : 15)), Math.Max(10, Height - 12 - 50));
         }
 
         /// <summary>Returns the data point drawn within 4 pixels of (x, y), if any.</summary>
