@@ -48,25 +48,50 @@ sealed class DeviceStandIn : IDisposable
     }
 }
 
-/// <summary>Answers the program's message boxes: clicks the named button of each one that opens.</summary>
+/// <summary>
+/// Answers the program's dialogs as a user would: clicks the named button of each message box
+/// that opens, and types the given file names, one a dialog, into file dialogs.
+/// </summary>
 sealed class DialogAnswerer : IDisposable
 {
     readonly System.Threading.Timer timer;
+    readonly string[] files;
+    int nextFile;
     public int Answered;
 
-    public DialogAnswerer(string button)
+    public DialogAnswerer(string button, params string[] fileNames)
     {
+        files = fileNames;
         timer = new System.Threading.Timer(_ =>
         {
             foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
             {
-                if (f.GetType().Name != "MessageBoxForm" || !f.Visible) continue;
-                Button b = f.Controls.OfType<Button>().FirstOrDefault(c => c.Text == button);
-                if (b == null) continue;
-                f.BeginInvoke((Action)(() => b.PerformClick()));
+                if (!f.Visible || f.Tag != null) continue;
+                Control[] all = Descendants(f).ToArray();
+                Button b = all.OfType<Button>().FirstOrDefault(c => c.Text == button);
+                ComboBox name = all.OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+                Button save = all.OfType<Button>().FirstOrDefault(c => c.Text.Replace("&", "") == "Save" || c.Text.Replace("&", "") == "Open");
+                if (f.Modal && b != null && f.GetType().Name != "DialogForm")
+                    f.BeginInvoke((Action)(() => b.PerformClick()));
+                else if (f.GetType().Name == "DialogForm" && name != null && save != null && nextFile < files.Length)
+                {
+                    string file = files[nextFile++];
+                    f.BeginInvoke((Action)(() => { name.Text = file; save.PerformClick(); }));
+                }
+                else continue;
+                f.Tag = "answered";
                 Interlocked.Increment(ref Answered);
             }
         }, null, 300, 300);
+    }
+
+    static System.Collections.Generic.IEnumerable<Control> Descendants(Control c)
+    {
+        foreach (Control child in c.Controls)
+        {
+            yield return child;
+            foreach (Control d in Descendants(child)) yield return d;
+        }
     }
 
     public void Dispose() { timer.Dispose(); }

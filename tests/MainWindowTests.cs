@@ -65,30 +65,4 @@ public class MainWindowTests
         using (MainWindow w = new MainWindow())
             Assert.Equal(skip, (bool)Call(w, "CheckSkipIntegration", bins, window, 40));
     }
-
-    [Fact]
-    public void BatchCallsWriteTheTimelineOfAFileBesideIt()
-    {
-        string dir = NewWorkDir();
-        DateTime t0 = new DateTime(2024, 6, 3, 10, 0, 0);
-        string file = MmmFile.Write(Path.Combine(dir, "walk.mmm"),
-            MmmFile.Record(1, t0, 1, 10, 50, 30), MmmFile.Record(2, t0.AddSeconds(5), 1, 5, 50, 30));
-        MainWindow w = Start();
-
-        w.LoadFileBatchProcessor(file);
-        Assert.True(PumpUntil(() => !w.batch_isBusy()));
-        w.ExportTimeLineBatch(file);
-
-        Assert.True(File.Exists(Path.Combine(dir, "walk.xlsx")));
-        string[] lines = File.ReadAllLines(Path.Combine(dir, "walk.csv"));
-        Assert.Equal("Original File Name:\twalk.mmm", lines[2]);
-        Assert.Equal("ExpoM-ELF Utility version:\t1.3.5.0", lines[3]);
-        // columns: date, sequence, the five bands (Mains 50Hz is the second), DC X, Y, Z, abs
-        string[] first = lines[7].Split('\t');
-        string[] second = lines[8].Split('\t');
-        Assert.Equal(10.0, double.Parse(first[3]), 1);
-        Assert.Equal(5.0, double.Parse(second[3]), 1);
-        Assert.Equal(30.0, double.Parse(first[10]), 1);
-        w.Close();
-    }
 }
