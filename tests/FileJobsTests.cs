@@ -231,6 +231,18 @@ public class FileJobsTests
         list.Items[0].Selected = true;
         Click(settings, "RemoveFreqButton_Click");
         Assert.Equal("Mains 50Hz", values.FreqNames[0]);
+
+        // a settings file exported, edited (legend off) and imported again reaches the main window
+        string exported = Path.Combine(dir, "exported.dat");
+        using (new DialogAnswerer("OK", exported))
+            Click(settings, "ExportSettingsButton_Click");
+        File.WriteAllText(exported, File.ReadAllText(exported).Replace("MFMF\tFalse\tTrue\tTrue", "MFMF\tFalse\tTrue\tFalse"));
+        using (DialogAnswerer ok = new DialogAnswerer("OK", exported))
+        {
+            Click(settings, "ImportSettingsButton_Click");
+            Assert.Equal(2, ok.Answered);
+        }
+        Assert.False(Get<CheckBox>(w, "checkBoxLegend").Checked);
         settings.Close();
 
         Click(w, "CalcButton_Click");
