@@ -11,7 +11,7 @@ public class DeviceTests
 {
     const string Fields = "--field x:50:10 --field y:2000:3 --field z:30000:1 --dc 20,-5,40";
 
-    static MainWindow Connected(DeviceStandIn dev)
+    internal static MainWindow Connected(DeviceStandIn dev)
     {
         NewWorkDir();
         MainWindow w = MainWindowTests.Start();
@@ -23,6 +23,12 @@ public class DeviceTests
     static void Click(object form, string handler)
     {
         Call(form, handler, form, EventArgs.Empty);
+    }
+
+    /// <summary>True once the download thread has ended and the timeline it started is plotted.</summary>
+    internal static bool DownloadDone(MainWindow w)
+    {
+        return Get<int>(w, "ExpomDownloading") == 0 && Get<int>(w, "TLProgress") == -1 && !w.batch_isBusy();
     }
 
     [Fact]
@@ -188,7 +194,7 @@ public class DeviceTests
         {
             MainWindow w = Connected(dev);
             Click(w, "DowloadButton_Click");
-            Assert.True(PumpUntil(() => Get<int>(w, "ExpomDownloading") == 0 && !w.batch_isBusy() && Get<int>(w, "TLProgress") == -1));
+            Assert.True(PumpUntil(() => DownloadDone(w)));
             Assert.True(PumpUntil(() => Get<Chart>(w, "TimeLinePlot").Series[0].Points.Count == 3));
 
             MagnetometerMeasurementData data = Get<MagnetometerMeasurementData>(w, "MMdata");
@@ -214,7 +220,7 @@ public class DeviceTests
         {
             MainWindow w = Connected(dev);
             Click(w, "DowloadButton_Click");
-            Assert.True(PumpUntil(() => Get<int>(w, "ExpomDownloading") == 0 && ok.Answered == 1 && Get<int>(w, "TLProgress") == -1 && !w.batch_isBusy()));
+            Assert.True(PumpUntil(() => ok.Answered == 1 && DownloadDone(w)));
 
             MagnetometerMeasurementData data = Get<MagnetometerMeasurementData>(w, "MMdata");
             Assert.Equal(2, data.NofMeasurements);
@@ -233,7 +239,7 @@ public class DeviceTests
             Click(w, "DowloadButton_Click");
             Assert.True(PumpUntil(() => Get<MagnetometerMeasurementData>(w, "MMdata").NofMeasurements >= 2));
             Click(w, "DowloadButton_Click");
-            Assert.True(PumpUntil(() => Get<int>(w, "ExpomDownloading") == 0 && Get<int>(w, "TLProgress") == -1 && !w.batch_isBusy()));
+            Assert.True(PumpUntil(() => DownloadDone(w)));
 
             int kept = Get<MagnetometerMeasurementData>(w, "MMdata").NofMeasurements;
             Assert.InRange(kept, 2, 59);

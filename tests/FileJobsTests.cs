@@ -91,11 +91,9 @@ public class FileJobsTests
         string saved = Path.Combine(dir, "saved.mmm");
         using (DeviceStandIn dev = new DeviceStandIn("--stored 3 --stored-bands 1,0"))
         {
-            MainWindow w = MainWindowTests.Start();
-            Get<ComboBox>(w, "DropdownCOM").DataSource = new System.Collections.ArrayList { dev.Socket };
-            Click(w, "CONNECTbutton_Click");
+            MainWindow w = DeviceTests.Connected(dev);
             Click(w, "DowloadButton_Click");
-            Assert.True(PumpUntil(() => Get<int>(w, "ExpomDownloading") == 0 && Get<int>(w, "TLProgress") == -1 && !w.batch_isBusy()));
+            Assert.True(PumpUntil(() => DeviceTests.DownloadDone(w)));
             using (DialogAnswerer answer = new DialogAnswerer("OK", saved))
             {
                 Click(w, "SaveButton_Click");
