@@ -1714,7 +1714,7 @@ namespace MagnetometerViewer
                 if (dat.samples[i].GPS_Fixtype != '0' && hdop < GPS_threshold)
                     break;
                 i++;
-                if (i == dat.NofMeasurements - 1)
+                if (i == dat.NofMeasurements)
                     return -2;
             }
 

@@ -192,8 +192,16 @@ public class FileJobsTests
             Assert.Equal(1, ok.Answered);
         }
         Assert.False(File.Exists(Path.Combine(dir, "nofix.kml")));
+
+        // only the last sample has a usable fix
+        MainWindow lastFix = Loaded(MmmFile.Write(Path.Combine(dir, "lastfix.mmm"),
+            MmmFile.Record(1, T0, 1, 10, 50, 30), MmmFile.Record(2, T0.AddSeconds(5), 1, 5, 50, 30, Fix)));
+        using (new DialogAnswerer("OK", Path.Combine(dir, "lastfix.kml")))
+            Click(lastFix, "ExportGPSButton_Click");
+        Assert.Contains(",47.502", File.ReadAllText(Path.Combine(dir, "lastfix.kml")));
         w.Close();
         noFix.Close();
+        lastFix.Close();
     }
 
     [Fact]
