@@ -220,7 +220,7 @@ public class DeviceTests
         {
             MainWindow w = Connected(dev);
             Click(w, "DowloadButton_Click");
-            Assert.True(PumpUntil(() => ok.Answered == 1 && DownloadDone(w)));
+            Assert.True(PumpUntil(() => ok.Answered == 1 && DownloadDone(w) && Get<Button>(w, "DowloadButton").Text == "Download Data"));
 
             MagnetometerMeasurementData data = Get<MagnetometerMeasurementData>(w, "MMdata");
             Assert.Equal(2, data.NofMeasurements);
