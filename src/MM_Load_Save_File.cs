@@ -812,24 +812,21 @@ namespace MagnetometerViewer
                     switch (MS.scale_activeFFTdata)
                     {
                         case "Linear":
-                            // Unlike the XLSX export, these DC values are written without
-                            // Math.Abs. In the Logarithmic case a negative or zero component
-                            // therefore yields NaN or negative infinity.
-                            sw.Write(MS.DCcomponentX.ToString("F4"));
+                            sw.Write(Math.Abs(MS.DCcomponentX).ToString("F4"));
                             sw.Write("\t");
-                            sw.Write(MS.DCcomponentY.ToString("F4"));
+                            sw.Write(Math.Abs(MS.DCcomponentY).ToString("F4"));
                             sw.Write("\t");
-                            sw.Write(MS.DCcomponentZ.ToString("F4"));
+                            sw.Write(Math.Abs(MS.DCcomponentZ).ToString("F4"));
                             sw.Write("\t");
                             sw.Write(MS.DCcomponentABS.ToString("F4"));
                             sw.Write("\n");
                             break;
                         case "Logarithmic":
-                            sw.Write((20.0 * Math.Log10(MS.DCcomponentX)).ToString("F4"));
+                            sw.Write((20.0 * Math.Log10(Math.Abs(MS.DCcomponentX))).ToString("F4"));
                             sw.Write("\t");
-                            sw.Write((20.0 * Math.Log10(MS.DCcomponentY)).ToString("F4"));
+                            sw.Write((20.0 * Math.Log10(Math.Abs(MS.DCcomponentY))).ToString("F4"));
                             sw.Write("\t");
-                            sw.Write((20.0 * Math.Log10(MS.DCcomponentZ)).ToString("F4"));
+                            sw.Write((20.0 * Math.Log10(Math.Abs(MS.DCcomponentZ))).ToString("F4"));
                             sw.Write("\t");
                             sw.Write((20.0 * Math.Log10(MS.DCcomponentABS)).ToString("F4"));
                             sw.Write("\n");
@@ -1733,9 +1730,6 @@ namespace MagnetometerViewer
             {
                 return -1;
             }
-            // From here on dat.filename holds the chosen name without extension, not the loaded
-            // file's path.
-            dat.filename = Path.GetFileNameWithoutExtension(dlg.FileName);
             System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
 
             List<string> unitNames = new List<string>();

@@ -139,7 +139,15 @@ public class FileJobsTests
         string[] td = File.ReadAllLines(Path.Combine(dir, "plot_TD.csv"));
         Assert.Equal(4097, td.Length);
         Assert.Equal(30.0, double.Parse(td[1].Split('\t')[3]), 1);
+
+        // a negative DC component is written at 0 Hz as its magnitude, as in the XLSX export
+        MainWindow negative = Loaded(MmmFile.Write(Path.Combine(dir, "negative.mmm"), MmmFile.Record(1, T0, 1, 10, 50, -20)));
+        Get<ComboBox>(negative, "MaskSelector").Text = "Logarithmic";
+        using (new DialogAnswerer("OK", Path.Combine(dir, "log.csv")))
+            Click(negative, "button3_Click");
+        Assert.Equal(26.02, double.Parse(File.ReadAllLines(Path.Combine(dir, "log_SPEC.csv"))[1].Split('\t')[3]), 1);
         w.Close();
+        negative.Close();
     }
 
     [Fact]
@@ -184,6 +192,7 @@ public class FileJobsTests
         Assert.Equal(10, Regex.Matches(kml, "<Placemark>").Count);
         Assert.Contains("<name>Mains 50Hz</name>", kml);
         Assert.Contains(",47.502", kml);
+        Assert.Equal(Path.Combine(dir, "walk.mmm"), Get<MagnetometerMeasurementData>(w, "MMdata").filename);
 
         MainWindow noFix = Loaded(Walk(dir, "nofix.mmm", null));
         using (DialogAnswerer ok = new DialogAnswerer("OK", Path.Combine(dir, "nofix.kml")))
