@@ -90,9 +90,8 @@ namespace MagnetometerViewer
              BarSizeSlider_Scroll(sender, e);
              // This inverts the mapping in BarScaleSlider_Scroll, where scale = round(0.02 *
              // v^1.85) * 10, so v = (5 * scale)^(1/1.85). For example, slider 50 gives 280 m, and
-             // 5 * 280 = 1400, whose 1.85th root is about 50.2, which truncates back to 50.
-             // Because of the rounding, a stored scale may come back one step away.
-             BarScaleSlider.Value = (int)(Math.Pow((5 * currentValues.BarScale), ((double)1 / (double)(1.85))));
+             // 5 * 280 = 1400, whose 1.85th root is about 50.2, which rounds back to 50.
+             BarScaleSlider.Value = (int)Math.Round(Math.Pow((5 * currentValues.BarScale), ((double)1 / (double)(1.85))));
              BarScaleSlider_Scroll(sender, e);
 
              // These display settings come from the caller's object, so the local save on closing
@@ -362,13 +361,13 @@ namespace MagnetometerViewer
 
             BandWin.ShowDialog();
 
-            // MeasurementBand is not reassigned here, even if the upper frequency changes.
             if (BandWin.saveData)
             {
                 //save the data if ESC was not pressed
                 currentValues.FreqNames[selectedFreqIndex] = BandWin.SettingBandName;
                 currentValues.FrequenciesLow[selectedFreqIndex] = BandWin.SettingFreqLow;
                 currentValues.FrequenciesHi[selectedFreqIndex] = BandWin.SettingFreqHi;
+                currentValues.MeasurementBand[selectedFreqIndex] = assignBand(BandWin.SettingFreqHi, currentValues);
                 currentValues.setColor(selectedFreqIndex, (BandWin.SettingColor));
 
                 // update Bandslist

@@ -100,12 +100,12 @@ namespace MagnetometerViewer
                 for (int i = 0; i < NofFreqs; i++)
                 {
                     // The colour bytes are written as raw characters ahead of the first tab, so a
-                    // value of 11 is moved to 10 before writing and never reaches the file as 11.
-                    if (channels_r[i] == 11)
+                    // value of 9, the tab, is moved to 10 before writing and never reaches the file as 9.
+                    if (channels_r[i] == 9)
                         channels_r[i] = 10;
-                    if (channels_g[i] == 11)
+                    if (channels_g[i] == 9)
                         channels_g[i] = 10;
-                    if (channels_b[i] == 11)
+                    if (channels_b[i] == 9)
                         channels_b[i] = 10;
 
                     // Each channel takes three characters, r g b, so the loader finds channel i at

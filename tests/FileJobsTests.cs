@@ -218,9 +218,13 @@ public class FileJobsTests
     {
         string dir = NewWorkDir();
         MainWindow w = Loaded(Walk(dir));
-        ApplicationSettingsWindow settings = new ApplicationSettingsWindow(Get<ELFUtilityApplicationSettings>(w, "appSettings"), w);
+        ELFUtilityApplicationSettings stored = Get<ELFUtilityApplicationSettings>(w, "appSettings");
+        stored.BarScale = 200;
+        stored.SaveToFile("LOCAL");
+        ApplicationSettingsWindow settings = new ApplicationSettingsWindow(stored, w);
         settings.Show();
         ELFUtilityApplicationSettings values = Get<ELFUtilityApplicationSettings>(settings, "currentValues");
+        Assert.Equal(200, values.BarScale);                             // the slider gives the stored scale back
         Func<string, string, int, string, int> add = (start, stop, unit, name) =>
         {
             Get<TextBox>(settings, "StartFreqBox").Text = start;
@@ -246,6 +250,22 @@ public class FileJobsTests
         list.Items[0].Selected = true;
         Click(settings, "RemoveFreqButton_Click");
         Assert.Equal("Mains 50Hz", values.FreqNames[0]);
+
+        // H12 (599-601 Hz) edited to 1500-1600 Hz is measured in MF
+        Timer retype = new Timer { Interval = 100 };
+        retype.Tick += (o, e) =>
+        {
+            BandSettingsWindow band = Application.OpenForms.OfType<BandSettingsWindow>().FirstOrDefault();
+            if (band == null) return;
+            retype.Stop();
+            Get<TextBox>(band, "FreqLowTextBox").Text = "1500";
+            Get<TextBox>(band, "FreqHiTextBox").Text = "1600";
+            Get<Button>(band, "OKButton").PerformClick();
+        };
+        retype.Start();
+        list.Items[3].Selected = true;
+        Click(settings, "EditFreqButon_Click");
+        Assert.Equal("MF", list.Items[3].SubItems[3].Text);
 
         // a settings file exported, edited (legend off) and imported again reaches the main window
         string exported = Path.Combine(dir, "exported.dat");

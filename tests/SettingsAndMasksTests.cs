@@ -29,7 +29,7 @@ public class ApplicationSettingsFileTests
         s.SaveDefaultFile();
         s.init_fromFile("LOCAL");
         s.removeEntry(0);
-        s.setColor(0, Color.FromArgb(11, 200, 30));
+        s.setColor(0, Color.FromArgb(200, 9, 30));
         s.GPSthreshold = 40;
         s.BarSideLength = 100;
         s.add_LFband_to_MFmeas = true;
@@ -41,8 +41,8 @@ public class ApplicationSettingsFileTests
         Assert.Equal(0, loaded.init_fromFile("LOCAL"));
         Assert.Equal(4, loaded.NofFreqs);
         Assert.Equal("Mains 50Hz", loaded.FreqNames[0]);
-        // a colour byte of 11 is stored as 10
-        Assert.Equal(Color.FromArgb(10, 200, 30), loaded.getColor(0));
+        // a colour byte of 9, the tab, is stored as 10
+        Assert.Equal(Color.FromArgb(200, 10, 30), loaded.getColor(0));
         Assert.Equal(40, loaded.GPSthreshold);
         Assert.Equal(100, loaded.BarSideLength);
         Assert.False(loaded.showLegend);
