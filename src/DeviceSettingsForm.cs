@@ -58,7 +58,7 @@ namespace MagnetometerViewer
                 // read EEPROM settings
                 ReadEEPROMsettings();
 
-                mainWindow.ReadRTC();
+                RTClabel.Text = mainWindow.ReadRTC().ToString();
 
                 //read firmware version
                 FWinfoLabel.Text = getFWversion();

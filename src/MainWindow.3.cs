@@ -396,11 +396,11 @@ namespace MagnetometerViewer
         {
             if (PlottedSample != MyScrollBar.Value)
             {
-                // PlottedSample is updated even when it lies beyond the loaded samples. Only the
-                // redraw is skipped in that case.
-                PlottedSample = MyScrollBar.Value;
-                if (PlottedSample >= MMdata.NofMeasurements)
+                // A position beyond the loaded samples is not taken into PlottedSample, and
+                // nothing is redrawn.
+                if (MyScrollBar.Value >= MMdata.NofMeasurements)
                     return;
+                PlottedSample = MyScrollBar.Value;
                 update_FFTandTimePlots();
             }
         }

@@ -515,6 +515,7 @@ namespace MagnetometerViewer
                         DialogResult dialoutput = DialogResult.None;
                         do
                         {
+                            dialoutput = DialogResult.None;
                             if (!WriteRTC())
                             {
                                 dialoutput = MessageBox.Show("An Error occurred while setting the time. Do you wish to try again?", "Setting device time failed", MessageBoxButtons.YesNo, MessageBoxIcon.Error);

@@ -183,6 +183,14 @@ public class DeviceTests
             Assert.InRange(hb.FFTdataX[50], 9.0, 11.0);
             Assert.Equal("High B-Field (DC - 1kHz)", Get<Label>(w, "BANDLabel").Text);
             Assert.Equal(4, Get<MagnetometerMeasurementData>(w, "MMdata").NofMeasurements);
+
+            // the scroll bar reaches one past the last sample, which is not taken
+            HScrollBar bar = Get<HScrollBar>(w, "MyScrollBar");
+            bar.Value = bar.Maximum;
+            Call(w, "MyScrollBar_Scroll", bar, new ScrollEventArgs(ScrollEventType.SmallIncrement, bar.Value));
+            Click(w, "CalcButton_Click");
+            Assert.True(PumpUntil(() => !w.batch_isBusy()));
+            Assert.Equal("4/4", Get<Label>(w, "scrollInfo").Text);
             w.Close();
         }
     }
@@ -285,6 +293,7 @@ public class DeviceTests
             Assert.Equal("Firmware Version: 1.2.0.0", Get<Label>(f, "FWinfoLabel").Text);
             Assert.Equal("Calibration Date: " + DateTime.Today.AddDays(-200).ToString("yyyy-MM"), Get<Label>(f, "CaldataInfoLabel").Text);
             Assert.Equal("Device unlocked", Get<Label>(f, "LockInfoLabel").Text);
+            Assert.InRange(DateTime.Parse(Get<Label>(f, "RTClabel").Text), DateTime.Now.AddMinutes(-1), DateTime.Now);
 
             Get<CheckBox>(f, "checkWiFi").Checked = true;
             Get<CheckBox>(f, "CheckHF").Checked = false;
