@@ -425,7 +425,7 @@ namespace MagnetometerViewer
             int appstatus = currentValues.init_fromFile("EXTERNAL");
             // A status of -3 returns without any message or change.
             if (appstatus == -3) { return; }
-            // On any other error, the local file is reloaded and the steps below still run.
+            // On any other error, the local file is reloaded and the steps below still run, without the success message.
             if (appstatus != 0)
             {
                 MessageBox.Show("error reading application settings file (error " + appstatus.ToString() +")");
@@ -443,7 +443,7 @@ namespace MagnetometerViewer
             // RESTART RELEVANT SIDE ENTITIES
             mainWinRef.ApplyMainWinSettings();
 
-            MessageBox.Show("application settings imported successfully");
+            if (appstatus == 0) MessageBox.Show("application settings imported successfully");
 
         }    
        

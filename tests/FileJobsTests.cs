@@ -278,6 +278,17 @@ public class FileJobsTests
             Assert.Equal(2, ok.Answered);
         }
         Assert.False(Get<CheckBox>(w, "checkBoxLegend").Checked);
+
+        // a file that is not a settings file gives the error alone and keeps the imported bands
+        string[] imported = list.Items.Cast<ListViewItem>().Select(i => i.SubItems[0].Text).ToArray();
+        string junk = Path.Combine(dir, "junk.dat");
+        File.WriteAllText(junk, "junk");
+        using (DialogAnswerer ok = new DialogAnswerer("OK", junk))
+        {
+            Click(settings, "ImportSettingsButton_Click");
+            Assert.Equal(2, ok.Answered);
+        }
+        Assert.Equal(imported, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[0].Text).ToArray());
         settings.Close();
 
         Click(w, "CalcButton_Click");
