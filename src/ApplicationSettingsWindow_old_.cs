@@ -112,7 +112,7 @@ namespace MagnetometerViewer
        private void IgnoreIanncurateCheckBox_CheckedChanged(object sender, EventArgs e){
               
              // Unchecking sets the threshold to 0, which stands for keeping all samples. Checking
-             // again leaves it at 0 until the slider moves.
+             // again takes the threshold the slider shows in place of that 0.
              if (IgnoreIanncurateCheckBox.Checked == false)
              {
                  currentValues.GPSthreshold = 0;
@@ -125,6 +125,8 @@ namespace MagnetometerViewer
                  ThesholdLabel.Visible = true;
                  thresholdNumLabel.Visible = true;
                  ThresholdSlider.Visible = true;
+                 if (currentValues.GPSthreshold == 0)
+                     ThresholdSlider_Scroll(sender, e);
              }
             
         }

@@ -96,8 +96,8 @@ namespace MagnetometerViewer
             FileNames.Clear();
             foreach (string filename in files)
             {
-                // The match is case-sensitive, so files ending in ".MMM" are skipped.
-                if (filename.EndsWith(".mmm"))
+                // The match ignores case, as the open dialog does, so ".MMM" files are queued too.
+                if (filename.EndsWith(".mmm", StringComparison.OrdinalIgnoreCase))
                 {
                     FileNames.Add(filename);
                 }
@@ -117,6 +117,9 @@ namespace MagnetometerViewer
                 MessageBox.Show("Please choose a folder with one or more .mmm files");
                 return;
             }
+            // A batch that is already running goes on; Run does not start it again.
+            if (batchTimer.Enabled)
+                return;
             FileNameCounter = 0;
             batchTimer.Start();
             StatusLabel.Text = "Starting...";

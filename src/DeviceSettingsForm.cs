@@ -163,8 +163,8 @@ namespace MagnetometerViewer
 
         /// <summary>
         /// Sends 'i' and scans up to 15 reply lines for the one starting with "Firmware version".
-        /// If none matches, the last line read is parsed anyway. Each ReadLine blocks up to the
-        /// port timeout.
+        /// If none matches, the version is shown as n.a. Each ReadLine blocks up to the port
+        /// timeout.
         /// </summary>
         private String getFWversion()
         {
@@ -182,6 +182,7 @@ namespace MagnetometerViewer
             }
 
             // extract firmware version
+            if (!serialResponse.StartsWith("Firmware version")) return "Firmware Version: n.a.";
             FWver = serialResponse.Substring(18, serialResponse.Length - 18);
 
             return "Firmware Version: " + FWver;

@@ -71,9 +71,9 @@ namespace MagnetometerViewer
          #region savefile
         public int SaveToFile(string mode)
         {
+            System.IO.StreamWriter settingsFile = null;
             try
             {
-                System.IO.StreamWriter settingsFile;
                 if (mode == "EXTERNAL")
                 {
                     System.Windows.Forms.SaveFileDialog FD = new System.Windows.Forms.SaveFileDialog();
@@ -203,6 +203,9 @@ namespace MagnetometerViewer
             }
             catch (System.Exception)
             {
+                // The file is released even when writing failed part way.
+                if (settingsFile != null)
+                    settingsFile.Close();
                 return (1);
             }
         }

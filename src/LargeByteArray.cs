@@ -43,12 +43,19 @@ namespace MagnetometerViewer
 
         public void resize(UInt64 size)
         {
-            // Rounds up, so any partial last chunk counts as a whole chunk.
+            // Rounds up, so any partial last chunk counts as a whole chunk. Chunks are added or
+            // removed to reach that count, and each kept chunk is resized in the list to its share
+            // of size: a full block, or the rest in the last one.
             UInt64 newCount = (UInt64)Math.Ceiling(size / (block * 1.0));
-            UInt64 delCount = (UInt64)arrays.Count - newCount;
-            arrays.RemoveRange((int)newCount, (int)delCount);
-            byte[] last = arrays.Last();
-            Array.Resize(ref last, (int)(size % block));
+            while ((UInt64)arrays.Count < newCount)
+                arrays.Add(new byte[0]);
+            arrays.RemoveRange((int)newCount, arrays.Count - (int)newCount);
+            for (int i = 0; i < arrays.Count; i++)
+            {
+                byte[] chunk = arrays[i];
+                Array.Resize(ref chunk, (int)Math.Min(block, size - (UInt64)i * block));
+                arrays[i] = chunk;
+            }
             Length = size;
         }
 
@@ -79,11 +86,13 @@ namespace MagnetometerViewer
             while (remaining != 0)
             {
                 UInt64 toCopy = Math.Min(block - (startPtr % block), remaining);
-                // BinaryReader.Read may return fewer bytes than asked; the count it returns is not
-                // checked here.
-                br.Read(arrays[(int)(startPtr / block)], (int)(startPtr % block), (int)toCopy);
-                startPtr += toCopy;
-                remaining -= toCopy;
+                // BinaryReader.Read may return fewer bytes than asked, so the position moves on by
+                // the count it returns and the rest is read on the next pass, until the stream ends.
+                UInt64 got = (UInt64)br.Read(arrays[(int)(startPtr / block)], (int)(startPtr % block), (int)toCopy);
+                if (got == 0)
+                    break;
+                startPtr += got;
+                remaining -= got;
             }
         }
 

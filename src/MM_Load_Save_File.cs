@@ -615,7 +615,7 @@ namespace MagnetometerViewer
             dlg.AddExtension = true;
             dlg.DefaultExt = ".xlsx";
 
-            dlg.Filter = "Excel Spreadsheet |.xlsx| CSV file|.csv";
+            dlg.Filter = "Excel Spreadsheet |*.xlsx| CSV file|*.csv";
             dlg.Title = "Where should the plot file(s) be saved?";
             if (dlg.ShowDialog() == DialogResult.Cancel)
             {
@@ -1724,7 +1724,7 @@ namespace MagnetometerViewer
                 dlg.FileName = Path.GetFileNameWithoutExtension(dat.filename) + ".kml";
             else
                 dlg.FileName = generateFileName_Date() + ".kml";
-            dlg.Filter = "KML files (*.kml)|.kml| All files (*.*)|*.*";
+            dlg.Filter = "KML files (*.kml)|*.kml| All files (*.*)|*.*";
             dlg.Title = "Where should the KML file be saved?";
             if (dlg.ShowDialog() == DialogResult.Cancel)
             {
@@ -1859,7 +1859,7 @@ namespace MagnetometerViewer
                                 // KML needs a closed ring, so the first corner is repeated at the
                                 // end. Every vertex gets the same height so that extrude draws a
                                 // flat-topped column.
-                                writer.WriteElementString("coordinates", points[0] + "," + points[1] + "," + (ofs).ToString("0.0000", new CultureInfo("en-US")) + "," + points[2] + "," + points[3] + "," + (ofs).ToString("0.0000", new CultureInfo("en-US")) + "," + points[4] + "," + points[5] + "," + (ofs).ToString("0.0000", new CultureInfo("en-US")) + "," + points[6] + "," + points[7] + "," + (ofs).ToString("0.0000", new CultureInfo("en-US")) + "," + points[0] + "," + points[1] + "," + (ofs).ToString("0.0000", new CultureInfo("en-US")));
+                                writer.WriteElementString("coordinates", points[0] + "," + points[1] + "," + (ofs).ToString("0.0000", new CultureInfo("en-US")) + " " + points[2] + "," + points[3] + "," + (ofs).ToString("0.0000", new CultureInfo("en-US")) + " " + points[4] + "," + points[5] + "," + (ofs).ToString("0.0000", new CultureInfo("en-US")) + " " + points[6] + "," + points[7] + "," + (ofs).ToString("0.0000", new CultureInfo("en-US")) + " " + points[0] + "," + points[1] + "," + (ofs).ToString("0.0000", new CultureInfo("en-US")));
                                 writer.WriteEndElement();
                                 writer.WriteEndElement();
                                 writer.WriteEndElement();

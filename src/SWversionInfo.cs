@@ -48,9 +48,14 @@ namespace MagnetometerViewer{
 			}
 
 			sr = new System.IO.StreamReader(myStream);
-			RawInfoTXT = sr.ReadToEnd();
-			sr.Close();
-			myStream.Close(); 
+			try{
+				RawInfoTXT = sr.ReadToEnd();
+			}catch (Exception){
+				return -1;
+			}finally{
+				sr.Close();
+				myStream.Close(); 
+			}
 			return 0;
 		}
 		
@@ -131,7 +136,8 @@ namespace MagnetometerViewer{
 			putSerialByte(_serialPort,'i');    // Request info from device
 		
 			try{
-				// At most 11 lines are read. A ReadLine timeout returns -2.
+				// At most 11 lines are read. A ReadLine timeout returns -2, and no firmware line
+				// among them -22.
 				for(int i=0;i<11;i++)       // wait for "Firmware version "
 				{
 					s = _serialPort.ReadLine();
@@ -142,7 +148,7 @@ namespace MagnetometerViewer{
 			}catch (Exception){   // timeout
 				return -2;
 			}
-			if(s.Length<(18)) return -22;
+			if(s.Length<(18) || !s.StartsWith("Firmware version")) return -22;
 			string[] parts = s.Substring(18, s.Length-18).Split(new string[] { "." }, StringSplitOptions.RemoveEmptyEntries);
 			try{
 				THIS_ELF_FW_VERSION[0] = Convert.ToUInt16(parts[0]);
@@ -223,7 +229,7 @@ namespace MagnetometerViewer{
 				WebRequest w = base.GetWebRequest(uri);
 				// The timeout is in milliseconds. A slower server makes OpenRead throw, which is
 				// reported as -1.
-				w.Timeout = 200;
+				w.Timeout = 5000;
 				return w;
 			} 
 		}

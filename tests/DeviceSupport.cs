@@ -50,7 +50,8 @@ sealed class DeviceStandIn : IDisposable
 
 /// <summary>
 /// Answers the program's dialogs as a user would: clicks the named button of each message box
-/// that opens, and types the given file names, one a dialog, into file dialogs.
+/// that opens, and types the given file names, one a dialog, into file dialogs. Listed keeps the
+/// files that the last file dialog showed.
 /// </summary>
 sealed class DialogAnswerer : IDisposable
 {
@@ -58,6 +59,7 @@ sealed class DialogAnswerer : IDisposable
     readonly string[] files;
     int nextFile;
     public int Answered;
+    public string[] Listed;
 
     public DialogAnswerer(string button, params string[] fileNames)
     {
@@ -76,6 +78,7 @@ sealed class DialogAnswerer : IDisposable
                 else if (f.GetType().Name == "DialogForm" && name != null && save != null && nextFile < files.Length)
                 {
                     string file = files[nextFile++];
+                    Listed = all.OfType<ListView>().SelectMany(l => l.Items.Cast<ListViewItem>()).Select(i => i.Text).ToArray();
                     f.BeginInvoke((Action)(() => { name.Text = file; save.PerformClick(); }));
                 }
                 else continue;

@@ -233,7 +233,9 @@ public class DeviceTests
             MagnetometerMeasurementData data = Get<MagnetometerMeasurementData>(w, "MMdata");
             Assert.Equal(2, data.NofMeasurements);
             Assert.Equal(new[] { 1, 3 }, new[] { data.samples[0].sequenceNumber, data.samples[1].sequenceNumber });
-            Assert.Equal((ulong)2 * 31232, Get<LargeByteArray>(w, "RAWdata").Length);
+            LargeByteArray raw = Get<LargeByteArray>(w, "RAWdata");
+            Assert.Equal((ulong)2 * 31232, raw.Length);
+            Assert.Equal(2 * 31232, Get<System.Collections.Generic.List<byte[]>>(raw, "arrays")[0].Length);
             w.Close();
         }
     }

@@ -132,8 +132,13 @@ public class FileJobsTests
         }
 
         Get<CheckBox>(w, "DCoffsBox").Checked = false;
-        using (new DialogAnswerer("OK", Path.Combine(dir, "plot.csv")))
+        // Mono's file dialog opens in the folder it showed last; here that is this test's folder
+        typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue").Invoke(null, new object[] { "FileDialog", "LastFolder", dir });
+        using (DialogAnswerer save = new DialogAnswerer("OK", Path.Combine(dir, "plot.csv")))
+        {
             Click(w, "button3_Click");
+            Assert.Contains("plot.xlsx", save.Listed);      // the first file type's files are listed
+        }
         string[] spec = File.ReadAllLines(Path.Combine(dir, "plot_SPEC.csv"));
         Assert.StartsWith("50\t10.0", spec[51]);
         string[] td = File.ReadAllLines(Path.Combine(dir, "plot_TD.csv"));
@@ -192,6 +197,10 @@ public class FileJobsTests
         Assert.Equal(10, Regex.Matches(kml, "<Placemark>").Count);
         Assert.Contains("<name>Mains 50Hz</name>", kml);
         Assert.Contains(",47.502", kml);
+        // each ring is five lon,lat,height tuples apart by whitespace
+        string[] ring = Regex.Match(kml, "<coordinates>([^<]*)</coordinates>").Groups[1].Value.Split(' ');
+        Assert.Equal(5, ring.Length);
+        Assert.All(ring, tuple => Assert.Equal(3, tuple.Split(',').Length));
         Assert.Equal(Path.Combine(dir, "walk.mmm"), Get<MagnetometerMeasurementData>(w, "MMdata").filename);
 
         MainWindow noFix = Loaded(Walk(dir, "nofix.mmm", null));
@@ -346,6 +355,9 @@ public class FileJobsTests
             Click(batch, "SelectFolderButton_Click");
             Assert.Equal("The folder contains 3 .mmm file(s)", Get<Label>(batch, "FileCountLabel").Text);
             Click(batch, "RunButton_Click");
+            Assert.True(PumpUntil(() => Get<int>(batch, "FileNameCounter") == 1, 60000));
+            Click(batch, "RunButton_Click");                         // while running: goes on
+            Assert.Equal(1, Get<int>(batch, "FileNameCounter"));
             Assert.True(PumpUntil(() => Get<Label>(batch, "StatusLabel").Text == "Done!", 60000));
         }
 
