@@ -9,7 +9,7 @@
 //   dotnet ExpoMDevice.dll SOCKET [--id N] [--firmware a.b.c.d] [--lock NNNNNN] [--puk HEX8]
 //     [--clock-offset MIN] [--field AXIS:HZ:RMS_uT]... [--dc X,Y,Z] [--temperature C]
 //     [--battery PCT] [--gps LAT,LON,ALT,HDOP] [--gyro DPS] [--interval S]
-//     [--stored N] [--stored-bands 1,2,3,0] [--marker K] [--corrupt K]
+//     [--stored N] [--stored-bands 1,2,3,0] [--marker K] [--corrupt K] [--bad-flash PAGE]
 using System.Net.Sockets;
 using System.Text;
 
@@ -20,7 +20,7 @@ class Device
 
     readonly byte[] eeprom = new byte[256];
     TimeSpan clockOffset;
-    int id = 42, battery = 80, sequence, stored, readPtr = 0, marker = -1, corrupt = -1;
+    int id = 42, battery = 80, sequence, stored, readPtr = 0, marker = -1, corrupt = -1, badFlash = -1;
     uint puk;
     double temperature = 23, gyroDps = 1;
     string firmware = "1.2.0.0";
@@ -85,6 +85,7 @@ class Device
                 case "--stored-bands": storedBands = v.Split(',').Select(int.Parse).ToArray(); break;
                 case "--marker": marker = int.Parse(v); break;
                 case "--corrupt": corrupt = int.Parse(v); break;
+                case "--bad-flash": badFlash = int.Parse(v); break;
                 default: throw new ArgumentException("unknown option " + a[i]);
             }
         }
@@ -193,6 +194,8 @@ class Device
                     byte[] page = ReadN(512);
                     flash[ph[0] << 8 | ph[1]] = page;
                     int sum = page.Sum(b => b) & 0xFFFF;
+                    // a defective page keeps its first two bytes swapped, which the checksum does not see
+                    if ((ph[0] << 8 | ph[1]) == badFlash) (page[0], page[1]) = (page[1], page[0]);
                     Send(new[] { (byte)(sum >> 8), (byte)sum }.Concat(Encoding.ASCII.GetBytes("ERASE OK\nPAGE WRITE OK\n")).ToArray());
                     break;
                 case 'V':
