@@ -275,10 +275,14 @@ namespace MagnetometerViewer
             }
             byte[] responseBytes = new byte[516];
 
-            // Busy-waits with no timeout, so the UI thread blocks until all 516 bytes arrive.
+            // Busy-waits until all 516 bytes arrive, at most for the port's read timeout; a table
+            // that does not arrive in time counts as no reply (-2).
+            DateTime deadline = DateTime.Now.AddMilliseconds(_serialPort.ReadTimeout);
             while (_serialPort.BytesToRead < 516)
             {
                 // wait until 516 Bytes are available to be read
+                if (DateTime.Now > deadline)
+                    return -2;
             }
 
             _serialPort.Read(responseBytes, 0, 516);
@@ -397,9 +401,9 @@ namespace MagnetometerViewer
             // MF, HF, HALL order.
             for (int i = 0; i < 4; i++)
             {
-                CalX[i] = Convert.ToDouble(items[i]);
-                CalY[i] = Convert.ToDouble(itemsy[i]);
-                CalZ[i] = Convert.ToDouble(itemsz[i]);
+                CalX[i] = Convert.ToDouble(items[i], CultureInfo.InvariantCulture);
+                CalY[i] = Convert.ToDouble(itemsy[i], CultureInfo.InvariantCulture);
+                CalZ[i] = Convert.ToDouble(itemsz[i], CultureInfo.InvariantCulture);
             }
 
             for (; lines[k] != "2. DC Offset"; k++) ;
@@ -410,12 +414,12 @@ namespace MagnetometerViewer
 
             for (int i = 0; i < 4; i++)
             {
-                DCoffsX[i] = Convert.ToDouble(items[i]);
-                DCoffsY[i] = Convert.ToDouble(itemsy[i]);
-                DCoffsZ[i] = Convert.ToDouble(itemsz[i]);
+                DCoffsX[i] = Convert.ToDouble(items[i], CultureInfo.InvariantCulture);
+                DCoffsY[i] = Convert.ToDouble(itemsy[i], CultureInfo.InvariantCulture);
+                DCoffsZ[i] = Convert.ToDouble(itemsz[i], CultureInfo.InvariantCulture);
             }
             for (; lines[k] != "3. Reference Temperature"; k++) ;
-            RefTemp = Convert.ToDouble(lines[k + 1]);
+            RefTemp = Convert.ToDouble(lines[k + 1], CultureInfo.InvariantCulture);
 
             for (; lines[k] != "4. Gain Drift"; k++) ;
             items = lines[k + 1].Split(tabChar, StringSplitOptions.RemoveEmptyEntries);
@@ -424,9 +428,9 @@ namespace MagnetometerViewer
 
             for (int i = 0; i < 4; i++)
             {
-                tempcoGainX[i] = Convert.ToDouble(items[i]);
-                tempcoGainY[i] = Convert.ToDouble(itemsy[i]);
-                tempcoGainZ[i] = Convert.ToDouble(itemsz[i]);
+                tempcoGainX[i] = Convert.ToDouble(items[i], CultureInfo.InvariantCulture);
+                tempcoGainY[i] = Convert.ToDouble(itemsy[i], CultureInfo.InvariantCulture);
+                tempcoGainZ[i] = Convert.ToDouble(itemsz[i], CultureInfo.InvariantCulture);
             }
 
             for (; lines[k] != "5. DC Offset Drift"; k++) ;
@@ -436,9 +440,9 @@ namespace MagnetometerViewer
 
             for (int i = 0; i < 4; i++)
             {
-                tempcoOffsX[i] = Convert.ToDouble(items[i]);
-                tempcoOffsY[i] = Convert.ToDouble(itemsy[i]);
-                tempcoOffsZ[i] = Convert.ToDouble(itemsz[i]);
+                tempcoOffsX[i] = Convert.ToDouble(items[i], CultureInfo.InvariantCulture);
+                tempcoOffsY[i] = Convert.ToDouble(itemsy[i], CultureInfo.InvariantCulture);
+                tempcoOffsZ[i] = Convert.ToDouble(itemsz[i], CultureInfo.InvariantCulture);
             }
 
             for (; lines[k] != "6. FFT Correction"; k++) ;
@@ -452,9 +456,9 @@ namespace MagnetometerViewer
             // tables.
             for (int i = 0; i < 10; i++)
             {
-                freqCalibrationLF[0][i] = Convert.ToDouble(items[i]);
-                freqCalibrationLF[1][i] = Convert.ToDouble(itemsy[i]);
-                freqCalibrationLF[2][i] = Convert.ToDouble(itemsz[i]);
+                freqCalibrationLF[0][i] = Convert.ToDouble(items[i], CultureInfo.InvariantCulture);
+                freqCalibrationLF[1][i] = Convert.ToDouble(itemsy[i], CultureInfo.InvariantCulture);
+                freqCalibrationLF[2][i] = Convert.ToDouble(itemsz[i], CultureInfo.InvariantCulture);
             }
 
             for (; lines[k] != "MF:"; k++) ;
@@ -464,9 +468,9 @@ namespace MagnetometerViewer
 
             for (int i = 0; i < 10; i++)
             {
-                freqCalibrationMF[0][i] = Convert.ToDouble(items[i]);
-                freqCalibrationMF[1][i] = Convert.ToDouble(itemsy[i]);
-                freqCalibrationMF[2][i] = Convert.ToDouble(itemsz[i]);
+                freqCalibrationMF[0][i] = Convert.ToDouble(items[i], CultureInfo.InvariantCulture);
+                freqCalibrationMF[1][i] = Convert.ToDouble(itemsy[i], CultureInfo.InvariantCulture);
+                freqCalibrationMF[2][i] = Convert.ToDouble(itemsz[i], CultureInfo.InvariantCulture);
             }
 
             for (; lines[k] != "HF:"; k++) ;
@@ -476,9 +480,9 @@ namespace MagnetometerViewer
 
             for (int i = 0; i < 10; i++)
             {
-                freqCalibrationHF[0][i] = Convert.ToDouble(items[i]);
-                freqCalibrationHF[1][i] = Convert.ToDouble(itemsy[i]);
-                freqCalibrationHF[2][i] = Convert.ToDouble(itemsz[i]);
+                freqCalibrationHF[0][i] = Convert.ToDouble(items[i], CultureInfo.InvariantCulture);
+                freqCalibrationHF[1][i] = Convert.ToDouble(itemsy[i], CultureInfo.InvariantCulture);
+                freqCalibrationHF[2][i] = Convert.ToDouble(itemsz[i], CultureInfo.InvariantCulture);
             }
 
             for (; lines[k] != "HALL:"; k++) ;
@@ -488,9 +492,9 @@ namespace MagnetometerViewer
 
             for (int i = 0; i < 10; i++)
             {
-                freqCalibrationHALL[0][i] = Convert.ToDouble(items[i]);
-                freqCalibrationHALL[1][i] = Convert.ToDouble(itemsy[i]);
-                freqCalibrationHALL[2][i] = Convert.ToDouble(itemsz[i]);
+                freqCalibrationHALL[0][i] = Convert.ToDouble(items[i], CultureInfo.InvariantCulture);
+                freqCalibrationHALL[1][i] = Convert.ToDouble(itemsy[i], CultureInfo.InvariantCulture);
+                freqCalibrationHALL[2][i] = Convert.ToDouble(itemsz[i], CultureInfo.InvariantCulture);
             }
             for (; lines[k] != "7. Cal Date"; k++) ;
             try

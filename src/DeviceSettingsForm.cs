@@ -228,7 +228,14 @@ namespace MagnetometerViewer
             if (CheckLF.Checked == true) mFbands += 2;
             if (CheckMF.Checked == true) mFbands += 4;
             if (CheckHF.Checked == true) mFbands += 8;
-            measInterval = System.Convert.ToInt32(4.0*Convert.ToDouble(IntervalSelector.Text));
+            // The interval box also offers "other...", in whose place the user types a number.
+            double seconds;
+            if (!double.TryParse(IntervalSelector.Text, out seconds))
+            {
+                MessageBox.Show("Please enter the measurement interval in seconds");
+                return;
+            }
+            measInterval = System.Convert.ToInt32(4.0*seconds);
 
             // write each EEPROM value and wait for the acknowledge byte
             putSerialByte('E');
@@ -294,7 +301,8 @@ namespace MagnetometerViewer
         private void CheckNoOfEnabledBands()
         {
             int interval = 100; // default interval
-            if (IntervalSelector.Text != "") interval = Convert.ToInt32(Convert.ToDouble(IntervalSelector.Text));
+            double seconds;
+            if (double.TryParse(IntervalSelector.Text, out seconds)) interval = Convert.ToInt32(seconds);
             
             int nBands = Convert.ToInt32(CheckLF.Checked) + Convert.ToInt32(CheckMF.Checked) + Convert.ToInt32(CheckHF.Checked) + Convert.ToInt32(CheckHALL.Checked);
         }
@@ -396,9 +404,12 @@ namespace MagnetometerViewer
             dev.WiFi_Enabled = checkWiFi.Checked;
             dev.IMU_Enabled = checkIMU.Checked;
 
-            // The export takes the interval from the combo box text. Non-numeric text throws
-            // before saveToFile runs.
-            dev.meas_interval = Convert.ToDouble(IntervalSelector.Text);
+            // The export takes the interval from the combo box text, which must be a number.
+            if (!double.TryParse(IntervalSelector.Text, out dev.meas_interval))
+            {
+                MessageBox.Show("Please enter the measurement interval in seconds");
+                return;
+            }
 
             dev.saveToFile();
 

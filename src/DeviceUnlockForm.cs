@@ -44,17 +44,28 @@ namespace MagnetometerViewer
             if (PUKmode)
             {
 
-                // The PUK is read as hexadecimal, so up to 8 hex digits fill 32 bits.
-                string hex = "0x" + lockTextBox.Text;
-                unlockCode = Convert.ToInt64(hex, 16);
+                // The PUK is read as hexadecimal, so up to 8 hex digits fill 32 bits. Other text
+                // is refused and nothing is sent.
+                if (!long.TryParse(lockTextBox.Text, System.Globalization.NumberStyles.HexNumber, null, out unlockCode))
+                {
+                    MessageBox.Show("Only hexadecimal digits (0-9, A-F) are allowed");
+                    return;
+                }
 
                 putSerialByte((char)255);
                 SendPUKtoDevice(unlockCode);
             }
             else
             {
-                // Non-numeric text makes Convert.ToInt32 throw; the exception is not caught here.
-                unlockCode = Convert.ToInt32(lockTextBox.Text);
+                // The code is a number of up to six digits; other text, or a negative number, is
+                // refused and nothing is sent.
+                int code;
+                if (!int.TryParse(lockTextBox.Text, out code) || code < 0)
+                {
+                    MessageBox.Show("Only numbers are allowed");
+                    return;
+                }
+                unlockCode = code;
                 putSerialByte((char)0);
                 EnterCodeToDevice(unlockCode);
             }

@@ -39,9 +39,9 @@ namespace MagnetometerViewer
             sw.Write("GPS_EN:\t" + GPS_Enabled.ToString() + "\n");
             sw.Write("WiFI_EN:\t" + WiFi_Enabled.ToString() + "\n");
             sw.Write("IMU_EN:\t" + IMU_Enabled.ToString() + "\n");
-            // F1 follows the current culture, so the decimal separator depends on the system
+            // F1 with the invariant culture always writes a decimal point, whatever the system
             // settings.
-            sw.Write("INTERVAL:\t" + meas_interval.ToString("F1") + "\n");
+            sw.Write("INTERVAL:\t" + meas_interval.ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + "\n");
             sw.Write("END");
             sw.Close();
             return 0;
@@ -129,9 +129,9 @@ namespace MagnetometerViewer
                         IMU_Enabled = System.Convert.ToBoolean(tempData[1]);
                         break;
                     case "INTERVAL:":
-                        // Parses with the current culture, matching the F1 format used by
-                        // saveToFile.
-                        meas_interval = System.Convert.ToDouble(tempData[1]);
+                        // F1 has no group separator, so a comma is the decimal separator of a
+                        // file saved under a culture that writes one, and is read as a point.
+                        meas_interval = System.Convert.ToDouble(tempData[1].Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     // Stops at END; any lines after it are ignored.
                     case "END":

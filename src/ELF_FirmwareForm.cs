@@ -199,6 +199,7 @@ namespace MagnetometerViewer
             }
 
             uint Checksum_Firm=0;
+            int pageRetries = 0;
             int pDataStart = USER_PROGRAM_START_ADDR;
             // Page 16 is flash address 0x2000 (16 * 0x200), the start of the user program; page
             // and pDataStart must move forward together.
@@ -270,15 +271,21 @@ namespace MagnetometerViewer
                 }
 
                 // Only the low 8 bits of the checksum are compared. On a mismatch the same page is
-                // sent again, and the loop has no limit on retries.
+                // sent again, up to five times in all; then the update ends.
                 if ((rChkSum & 0xff) != (Checksum_Firm & 0xff))
                 {
                     MessageBox.Show("checksum error, retrying\nExpom = " + (rChkSum & 0xffff).ToString() + "  C# = " + (Checksum_Firm & 0xffff).ToString());
+                    if (++pageRetries == 5)
+                    {
+                        FWstatusLabel.Text = "Firmware Update Failed";
+                        return;
+                    }
                 }
                 else
                 {
                     page++;
                     pDataStart+= AVR32_FLASHC_PAGE_SIZE;
+                    pageRetries = 0;
                 }
                  
                 progressBar1.Value = page;
@@ -306,15 +313,21 @@ namespace MagnetometerViewer
                 putSerialByte((char)((page >> 8) & 0xff));
                 putSerialByte((char)((page >> 0) & 0xff));
 
-                while (_serialPort.BytesToRead < AVR32_FLASHC_PAGE_SIZE);
+                // A page that does not arrive within the port's read timeout fails the verify.
+                DateTime deadline = DateTime.Now.AddMilliseconds(_serialPort.ReadTimeout);
+                while (_serialPort.BytesToRead < AVR32_FLASHC_PAGE_SIZE && DateTime.Now < deadline);
+                if (_serialPort.BytesToRead < AVR32_FLASHC_PAGE_SIZE)
+                {
+                    MessageBox.Show("Verify Error at page #" + page.ToString());
+                    return;
+                }
                 _serialPort.Read(FromDevice, 0, AVR32_FLASHC_PAGE_SIZE);
                 
                 diff = 0;
                 for (int i = 0; i < AVR32_FLASHC_PAGE_SIZE; i++)
                 {
-                    // The differences are summed and not compared byte by byte, so errors that
-                    // cancel each other in the sum are not seen.
-                    diff += (uint)(FirmwareBinary[pDataStart + i] - FromDevice[i]);
+                    // Each byte is compared, so diff counts the bytes that differ.
+                    if (FirmwareBinary[pDataStart + i] != FromDevice[i]) diff++;
                 }
 
                 if (diff != 0)

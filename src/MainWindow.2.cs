@@ -91,7 +91,19 @@ namespace MagnetometerViewer
 
             
             sampleStatusLabel.Text = "Acquisition...";
-            while (_serialPort.BytesToRead < RxBufSize) ;
+            // The frame is waited for at most the port's read timeout; without it, nothing is
+            // added and the button is free again.
+            DateTime deadline = DateTime.Now.AddMilliseconds(_serialPort.ReadTimeout);
+            while (_serialPort.BytesToRead < RxBufSize)
+            {
+                if (DateTime.Now > deadline)
+                {
+                    sampleStatusLabel.Text = "No answer from ExpoM-ELF.";
+                    SampleButt.Enabled = true;
+                    sampling = false;
+                    return;
+                }
+            }
             
             // The loop above waits until the whole frame is buffered, so this single Read takes
             // every byte of the reply in one go.

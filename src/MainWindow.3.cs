@@ -428,10 +428,10 @@ namespace MagnetometerViewer
             FFTWindowSelector.Enabled = false;
             Task TLComputethread = new Task(ComputeTimeLine);
             Task ShowProgressThread = new Task(showProgressWindow);
-            // TLProgress is set to -1 before either task starts. The 100 ms pause gives the
-            // compute task time to move it off -1; otherwise the progress loop, which runs only
-            // while TLProgress is not -1, could end at once.
-            TLProgress = -1;
+            // TLProgress is set to 0 before either task starts, and only the compute task sets it
+            // back to -1 when it is done, so neither the progress loop, which runs while
+            // TLProgress is not -1, nor the plot timer sees the computation as finished early.
+            TLProgress = 0;
             TLComputethread.Start();
             Thread.Sleep(100);
             ShowProgressThread.Start();

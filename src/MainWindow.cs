@@ -687,10 +687,12 @@ namespace MagnetometerViewer
                 while (stsm == 0 && idx < 5)
                 {
                     putSerialByte('M');
-                    // Busy-waits without a timeout until a full block of 512*61 bytes has arrived;
-                    // the read buffer was sized to 500000 bytes on connect so one block always
-                    // fits.
-                    while (_serialPort.BytesToRead < 512 * 61) { }
+                    // Busy-waits until a full block of 512*61 bytes has arrived or Stop Download is
+                    // pressed, which ends the tries and leaves the stop to the next pass; the read
+                    // buffer was sized to 500000 bytes on connect so one block always fits.
+                    while (_serialPort.BytesToRead < 512 * 61 && StopDLrequest == 0) { }
+                    if (StopDLrequest == 1)
+                        break;
 
                     _serialPort.Read(SD_BufferFrag, 0, 512 * 61); // 31232=512*61
                     S1 = 0;
@@ -808,7 +810,7 @@ namespace MagnetometerViewer
                     // A defective block is still requested and read once more, then discarded, so
                     // the device advances to the next block and the stream stays aligned.
                     putSerialByte('M');
-                    while (_serialPort.BytesToRead < 512 * 61) { }
+                    while (_serialPort.BytesToRead < 512 * 61 && StopDLrequest == 0) { }
                     _serialPort.DiscardInBuffer();
                     ndefectsamples++;
                     defectnum = defectnum + MMdata.NofMeasurements.ToString() + "; ";

@@ -43,8 +43,13 @@ namespace MagnetometerViewer
 
 		private void SetCodeButton_Click(object sender, System.EventArgs e)
 		{
-			// The text must parse as an integer. The text box allows at most six characters.
-			int lockCode = Convert.ToInt32(lockTextBox.Text);
+			// The text must parse as a number of at most six digits (the box allows six
+			// characters); other text, or a negative number, is refused and nothing is written.
+			int lockCode;
+			if (!int.TryParse(lockTextBox.Text, out lockCode) || lockCode < 0){
+				System.Windows.Forms.MessageBox.Show("Only numbers are allowed");
+				return;
+			}
 			WriteIntCodeToDevice(lockCode);
 			this.Close();
 		}

@@ -88,6 +88,12 @@ public class DeviceTests
             port.Write("u");
             port.ReadLine();
             Assert.Equal("DEVICE IS LOCKED", port.ReadLine());
+            using (DialogAnswerer ok = new DialogAnswerer("OK"))
+            {
+                Assert.True(Unlock(port, "12a456", false));         // refused, nothing sent
+                Assert.True(Unlock(port, "1A2G", true));
+                Assert.Equal(2, ok.Answered);
+            }
             Assert.True(Unlock(port, "111111", false));
             Assert.False(Unlock(port, "123456", false));
             Assert.True(Unlock(port, "1A2B3C4C", true));
@@ -191,6 +197,17 @@ public class DeviceTests
             Click(w, "CalcButton_Click");
             Assert.True(PumpUntil(() => !w.batch_isBusy()));
             Assert.Equal("4/4", Get<Label>(w, "scrollInfo").Text);
+
+            // a device that stops answering (locked by a code set before) ends the acquisition
+            // after the read timeout, with nothing added and the button free again
+            SerialPort port = Get<SerialPort>(w, "_serialPort");
+            SetLockCode(port, "111111");
+            port.Write("u");
+            using (new System.Threading.Timer(_ => port.Close(), null, 30000, -1))
+                Click(w, "SampleButton_Click");
+            Assert.Equal("No answer from ExpoM-ELF.", Get<Label>(w, "sampleStatusLabel").Text);
+            Assert.True(Get<Button>(w, "SampleButt").Enabled);
+            Assert.Equal(4, Get<MagnetometerMeasurementData>(w, "MMdata").NofMeasurements);
             w.Close();
         }
     }
@@ -254,6 +271,20 @@ public class DeviceTests
             int kept = Get<MagnetometerMeasurementData>(w, "MMdata").NofMeasurements;
             Assert.InRange(kept, 2, 59);
             Assert.Equal((ulong)kept * 31232, Get<LargeByteArray>(w, "RAWdata").Length);
+
+            // a device that stops sending mid-download (locked by a code set before) is still
+            // stopped by Stop Download
+            SerialPort port = Get<SerialPort>(w, "_serialPort");
+            SetLockCode(port, "111111");
+            object before = Get<MagnetometerMeasurementData>(w, "MMdata");
+            Click(w, "DowloadButton_Click");
+            Assert.True(PumpUntil(() => Get<MagnetometerMeasurementData>(w, "MMdata") != before && Get<MagnetometerMeasurementData>(w, "MMdata").NofMeasurements >= 2));
+            port.Write("u");
+            PumpUntil(() => false, 1500);           // the download goes on to wait for the next block
+            Click(w, "DowloadButton_Click");
+            Assert.True(PumpUntil(() => DownloadDone(w)));
+            kept = Get<MagnetometerMeasurementData>(w, "MMdata").NofMeasurements;
+            Assert.Equal((ulong)kept * 31232, Get<LargeByteArray>(w, "RAWdata").Length);
             w.Close();
         }
     }
@@ -268,6 +299,17 @@ public class DeviceTests
             Click(w, "FormatButton_Click");
             Assert.Equal("0 samples stored on ExpoM-ELF", Get<Label>(w, "DownloadInfoLabel").Text);
             w.Close();
+        }
+    }
+
+    /// <summary>Sets the device's lock code through the program's lock code form.</summary>
+    static void SetLockCode(SerialPort port, string code)
+    {
+        using (SetLockCodeForm set = new SetLockCodeForm())
+        {
+            set._serialPort = port;
+            Get<TextBox>(set, "lockTextBox").Text = code;
+            Click(set, "SetCodeButton_Click");
         }
     }
 
@@ -299,6 +341,12 @@ public class DeviceTests
 
             Get<CheckBox>(f, "checkWiFi").Checked = true;
             Get<CheckBox>(f, "CheckHF").Checked = false;
+            using (DialogAnswerer ok = new DialogAnswerer("OK"))
+            {
+                Get<ComboBox>(f, "IntervalSelector").Text = "other...";   // asks for a number, writes nothing
+                Click(f, "SaveSettings_Click");
+                Assert.Equal(1, ok.Answered);
+            }
             Get<ComboBox>(f, "IntervalSelector").Text = "2.5";
             Click(f, "SaveSettings_Click");
 
@@ -306,6 +354,19 @@ public class DeviceTests
             Assert.True(Get<CheckBox>(again, "checkWiFi").Checked);
             Assert.False(Get<CheckBox>(again, "CheckHF").Checked);
             Assert.True(Get<CheckBox>(again, "CheckMF").Checked);
+            Assert.Equal("2.5", Get<ComboBox>(again, "IntervalSelector").Text);
+
+            // a settings file exported on a system with decimal commas loads the same interval here
+            string file = System.IO.Path.Combine(System.IO.Directory.GetCurrentDirectory(), "device.eelf");
+            InCulture("de-DE", () =>
+            {
+                Get<ComboBox>(again, "IntervalSelector").Text = "2,5";
+                using (new DialogAnswerer("OK", file))
+                    Click(again, "saveConfigButton_Click");
+            });
+            Get<ComboBox>(again, "IntervalSelector").Text = "10";
+            using (new DialogAnswerer("OK", file))
+                Click(again, "LoadConfigButton_Click");
             Assert.Equal("2.5", Get<ComboBox>(again, "IntervalSelector").Text);
             again.Close();
             w.Close();
@@ -319,12 +380,12 @@ public class DeviceTests
         {
             MainWindow w = Connected(dev);
             SerialPort port = Get<SerialPort>(w, "_serialPort");
-            using (SetLockCodeForm set = new SetLockCodeForm())
+            using (DialogAnswerer ok = new DialogAnswerer("OK"))
             {
-                set._serialPort = port;
-                Get<TextBox>(set, "lockTextBox").Text = "654321";
-                Click(set, "SetCodeButton_Click");
+                SetLockCode(port, "12ab");          // warned as typed, refused at Set Code
+                Assert.Equal(2, ok.Answered);
             }
+            SetLockCode(port, "654321");
             DeviceSettingsForm f = OpenSettings(w);
             Assert.Equal("Device is password protected", Get<Label>(f, "LockInfoLabel").Text);
             f.Close();
@@ -368,19 +429,37 @@ public class DeviceTests
     [Fact]
     public void FirmwarePagesAreWrittenAndVerified()
     {
+        byte[] image = new byte[0x40000];
+        Random random = new Random(3);
+        for (int i = 0x2000; i < 0x2000 + 1100; i++) image[i] = (byte)random.Next(256);
+        image[0x2200] = 1;                  // page 17 starts with two different bytes
+        image[0x2201] = 2;
+        Func<SerialPort, string> update = port =>
+        {
+            using (ELF_FirmwareForm form = new ELF_FirmwareForm())
+            {
+                form._serialPort = port;
+                Set(form, "FirmwareBinary", image);
+                Set(form, "BinarySize", 0x2000 + 1100);
+                form.Show();
+                Click(form, "UpdateButton_Click");
+                return Get<Label>(form, "FWstatusLabel").Text;
+            }
+        };
+
+        // a defective page keeps two bytes swapped, which its checksum does not see
+        using (DeviceStandIn bad = new DeviceStandIn("--bad-flash 17"))
+        using (SerialPort port = bad.OpenMenu())
+        using (DialogAnswerer ok = new DialogAnswerer("OK"))
+        {
+            Assert.Equal("Verifying...", update(port));
+            Assert.Equal(1, ok.Answered);       // "Verify Error at page #17"
+        }
+
         using (DeviceStandIn dev = new DeviceStandIn())
         using (SerialPort port = dev.OpenMenu())
-        using (ELF_FirmwareForm form = new ELF_FirmwareForm())
         {
-            byte[] image = new byte[0x40000];
-            Random random = new Random(3);
-            for (int i = 0x2000; i < 0x2000 + 1100; i++) image[i] = (byte)random.Next(256);
-            form._serialPort = port;
-            Set(form, "FirmwareBinary", image);
-            Set(form, "BinarySize", 0x2000 + 1100);
-            form.Show();
-            Click(form, "UpdateButton_Click");
-            Assert.Equal("Firmware Update Successful!", Get<Label>(form, "FWstatusLabel").Text);
+            Assert.Equal("Firmware Update Successful!", update(port));
 
             // the device holds what was written
             port.Write(new byte[] { (byte)'V', 0, 18 }, 0, 3);

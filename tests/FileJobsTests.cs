@@ -331,10 +331,15 @@ public class FileJobsTests
         }
         Assert.Equal(15.0, Get<CalibrationClass>(w, "DeviceCalData").CalX[0]);
 
-        using (new DialogAnswerer("OK", Path.Combine(dir, "half.ELFcal")))
-            Click(w, "calibrationManagerToolStripMenuItem_Click");
+        // read on a system with decimal commas, the file's decimal points still count
+        InCulture("de-DE", () =>
+        {
+            using (new DialogAnswerer("OK", Path.Combine(dir, "half.ELFcal")))
+                Click(w, "calibrationManagerToolStripMenuItem_Click");
+        });
         CalibrationClass used = Get<CalibrationClass>(w, "DeviceCalData");
         Assert.Equal(30.0, used.CalX[0]);
+        Assert.Equal(0.3, used.CalX[3]);
         Assert.Equal(new DateTime(2025, 1, 15), used.CalDate);
         Assert.Equal(5.0, Get<measurementSample>(w, "MS").FFTdataX[50], 1);
         w.Close();

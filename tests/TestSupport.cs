@@ -34,6 +34,15 @@ static class TestSupport
         return o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(o, args);
     }
 
+    /// <summary>Runs the action as on a system with the given culture, e.g. one that writes decimal commas.</summary>
+    public static void InCulture(string name, Action action)
+    {
+        System.Globalization.CultureInfo before = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(name);
+        try { action(); }
+        finally { Thread.CurrentThread.CurrentCulture = before; }
+    }
+
     /// <summary>Pumps the window's messages until the condition holds or the time is up.</summary>
     public static bool PumpUntil(Func<bool> condition, int milliseconds = 20000)
     {
