@@ -660,9 +660,9 @@ namespace MagnetometerViewer
 
                 // spectrum data
                 int sampleFreq = 1;
-                if (MS.BAND == 2)
+                if (MS.BAND == BAND_MF)
                     sampleFreq = 10;
-                if (MS.BAND == 3)
+                if (MS.BAND == BAND_HF)
                     sampleFreq = 100;
                 ExcelWorksheet spectrumSheet = workbook.Worksheets.Add("SPECTRUM");
                 spectrumSheet.Cells[1, 1].Value = "Frequency [Hz]";
@@ -799,9 +799,9 @@ namespace MagnetometerViewer
             try
             {
                 int sampleFreq = 1;
-                if (MS.BAND == 2)
+                if (MS.BAND == BAND_MF)
                     sampleFreq = 10;
-                if (MS.BAND == 3)
+                if (MS.BAND == BAND_HF)
                     sampleFreq = 100;
                 using (StreamWriter sw = new StreamWriter(path))
                 {
@@ -1546,13 +1546,13 @@ namespace MagnetometerViewer
                         sw.Write("\t");
                         sw.Write(currSample.exportExposureIndex.ToString("F4"));
                         int currBand = MMdata.samples[i3].BAND;
-                        if (currBand == 0)
+                        if (currBand == BAND_HALL)
                             sw.Write("\tHigh-B (DC-1kHz)");
-                        if (currBand == 1)
+                        if (currBand == BAND_LF)
                             sw.Write("\tLF (DC-1kHz)");
-                        if (currBand == 2)
+                        if (currBand == BAND_MF)
                             sw.Write("\tMF (DC-10kHz)");
-                        if (currBand == 3)
+                        if (currBand == BAND_HF)
                             sw.Write("\tHF (DC-100kHz)");
                         sw.Write("\t");
                         sw.Write(GPSfixToString(currSample.GPS_Fixtype));
@@ -1797,9 +1797,9 @@ namespace MagnetometerViewer
                         if (selectionFlag)
                         {
                             int fsampling = 1;
-                            if (usedBand == 2)
+                            if (usedBand == BAND_MF)
                                 fsampling = 10;
-                            if (usedBand == 3)
+                            if (usedBand == BAND_HF)
                                 fsampling = 100;
                             // Frequency to FFT bin using the band's bin spacing. For example, 1500
                             // Hz in MF is 1500 / 10 = bin 150.

@@ -38,9 +38,9 @@ namespace MagnetometerViewer
                     if (prop != null)
                     {
                         int f_multiplier = 1;
-                        if (MMdata.samples[PlottedSample].BAND == 2)
+                        if (MMdata.samples[PlottedSample].BAND == BAND_MF)
                             f_multiplier = 10;
-                        if (MMdata.samples[PlottedSample].BAND == 3)
+                        if (MMdata.samples[PlottedSample].BAND == BAND_HF)
                             f_multiplier = 100;
                         // X values are scaled down by 10 on band 2 and by 100 on band 3 before the
                         // pixel lookup. For example, a value of 500 on band 3 is placed at 5 on

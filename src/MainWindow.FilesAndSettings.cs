@@ -40,9 +40,9 @@ namespace MagnetometerViewer
         private bool CheckSkipIntegration(int NofBins, int window, int firstBin)
         {
             int halfLobe = 1;
-            if (window == FFTWindow.Blackman)
+            if (window == FFTWindow.FlatTop)
                 halfLobe = 5;
-            else if (window == FFTWindow.Hanning)
+            else if (window == FFTWindow.BlackmanHarris)
                 halfLobe = 4;
             return NofBins < 2 * halfLobe + 1;
         }

@@ -69,16 +69,16 @@ namespace MagnetometerViewer
 
             switch (selectedBand)
             {
-                case BandSettings.UltraHigh:
+                case BAND_LF:
                     putSerialByte('1');
                     break;
-                case BandSettings.SuperHigh:
+                case BAND_MF:
                     putSerialByte('2');
                     break;
-                case BandSettings.ExtremelyHigh:
+                case BAND_HF:
                     putSerialByte('3');
                     break;
-                case BandSettings.ExtremelyLow:
+                case BAND_HALL:
                     putSerialByte('0');
                     break;
                 default:
@@ -111,7 +111,7 @@ namespace MagnetometerViewer
 
             MS = new measurementSample(samples);
             
-            MS.TriggerSource = 2;
+            MS.TriggerSource = MM_Load_Save_File.TRIGGER_SOURCE_PCUTILITY;
 
             sampleStatusLabel.Text = "Processing...";
             
@@ -218,10 +218,10 @@ namespace MagnetometerViewer
                 bool add;
                 // Only ranges whose upper edge lies inside the measured band are integrated; other
                 // series get an empty point so all timelines keep the same time axis.
-                if (((MS.BAND == BandSettings.ExtremelyLow) && ((frhi[i] <= 1000))) ||
-                    ((MS.BAND == BandSettings.UltraHigh) && ((frhi[i] <= 1000))) ||
-                    ((MS.BAND == BandSettings.SuperHigh) && ((frhi[i] > 1000) && (frhi[i] <= 10000))) ||
-                    ((MS.BAND == BandSettings.ExtremelyHigh) && ((frhi[i] > 10000)) && (frhi[i] <= 100000)))
+                if (((MS.BAND == BAND_HALL) && ((frhi[i] <= 1000))) ||
+                    ((MS.BAND == BAND_LF) && ((frhi[i] <= 1000))) ||
+                    ((MS.BAND == BAND_MF) && ((frhi[i] > 1000) && (frhi[i] <= 10000))) ||
+                    ((MS.BAND == BAND_HF) && ((frhi[i] > 10000)) && (frhi[i] <= 100000)))
                 {
                     add = true;
                 }
@@ -230,15 +230,14 @@ namespace MagnetometerViewer
                     add = false;
                 }
 
-                // Bin width grows with the band: 1 Hz per bin by default, 10 Hz for SuperHigh and
-                // 100 Hz for ExtremelyHigh, so a range of 2000-3000 Hz maps to bins 200-300 in
-                // SuperHigh.
+                // Bin width grows with the band: 1 Hz per bin by default, 10 Hz for MF and 100 Hz
+                // for HF, so a range of 2000-3000 Hz maps to bins 200-300 in MF.
                 int downsamplingRate = 1;
-                if (MS.BAND == BandSettings.SuperHigh)
+                if (MS.BAND == BAND_MF)
                 {
                     downsamplingRate = 10;
                 }
-                if (MS.BAND == BandSettings.ExtremelyHigh)
+                if (MS.BAND == BAND_HF)
                 {
                     downsamplingRate = 100;
                 }
@@ -257,10 +256,10 @@ namespace MagnetometerViewer
                         double Correction = 1;
                         switch (selectedFFTWindow)
                         {
-                            case FFTWindow.Blackman:
+                            case FFTWindow.FlatTop:
                                 Correction = 3.771;
                                 break;
-                            case FFTWindow.Hanning:
+                            case FFTWindow.BlackmanHarris:
                                 Correction = 2.005;
                                 break;
                         }
@@ -442,7 +441,7 @@ namespace MagnetometerViewer
 
                 }
                 
-                if (MS.BAND == BandSettings.UltraHigh)
+                if (MS.BAND == BAND_LF)
                 {
                     updatePlotIMU();
                     IMUPlot.Visible = true;
@@ -494,16 +493,16 @@ namespace MagnetometerViewer
             double scalingFactorToHZ = 0;
             // 1024 gyro samples span 1000 ms in the base bands, so each step is about 0.98 ms; the
             // other bands stretch the step by 10 or 75.
-            if (selectedBand == BandSettings.ExtremelyLow || selectedBand == BandSettings.UltraHigh)
+            if (selectedBand == BAND_HALL || selectedBand == BAND_LF)
             {
                 scalingFactorToHZ = 1000.0 / 1024;
             }
-            if (selectedBand == BandSettings.SuperHigh)
+            if (selectedBand == BAND_MF)
             {
                 scalingFactorToHZ = 1000.0 / 1024 / 10;
 
             }
-            if (selectedBand == BandSettings.ExtremelyHigh)
+            if (selectedBand == BAND_HF)
             {
                 scalingFactorToHZ = 1000.0 / 1024 / 75;
             }
@@ -588,17 +587,17 @@ namespace MagnetometerViewer
             selectedBand = MSlocal.BAND;
 
             double scalingFactorToHZ = 0;
-            if (selectedBand == BandSettings.ExtremelyLow || selectedBand == BandSettings.UltraHigh)
+            if (selectedBand == BAND_HALL || selectedBand == BAND_LF)
             {
                 // 4096 field samples span 1000 ms in the base bands, about 0.244 ms per sample;
                 // the other bands divide the step by 10 or 75.
                 scalingFactorToHZ = 1000.0 / 4096;
             }
-            if (selectedBand == BandSettings.SuperHigh)
+            if (selectedBand == BAND_MF)
             {
                 scalingFactorToHZ = 1000.0 / 4096 / 10;
             }
-            if (selectedBand == BandSettings.ExtremelyHigh)
+            if (selectedBand == BAND_HF)
             {
                 scalingFactorToHZ = 1000.0 / 4096 / 75;
             }

@@ -29,7 +29,7 @@ namespace MagnetometerViewer
 
             selectedBand = MS.BAND;
 
-            if(selectedBand ==3)
+            if(selectedBand ==BAND_HF)
             { compute_FFT(MS, 3072); }
             else
             { compute_FFT(MS, 4096); }
@@ -42,8 +42,8 @@ namespace MagnetometerViewer
 
             // Bins are converted to Hz for the X axis: one bin is 1 Hz in bands 0 and 1, 10 Hz in
             // MF and 100 Hz in HF. For example, bin 50 in HF is plotted at 5000 Hz.
-            if (selectedBand == 2) { BinStep = 10; }
-            if (selectedBand == 3) { BinStep = 100; }
+            if (selectedBand == BAND_MF) { BinStep = 10; }
+            if (selectedBand == BAND_HF) { BinStep = 100; }
 
             Masks.masking(MS, MaskSelector.Text, FFTWindowSelector.Text);
 
@@ -101,13 +101,13 @@ namespace MagnetometerViewer
             MyFFTPlot.Series[4].Enabled = checkBoxPeak.Checked;
 
             DCcomponentsLabel.Text = MS.DCcomponentABS.ToString("F1") + " uT   (X: " + MS.DCcomponentX.ToString("F1") + " uT   Y: " + MS.DCcomponentY.ToString("F1") + " uT    Z: " + MS.DCcomponentZ.ToString("F1") + " uT)";
-            if (MS.BAND == 0)
+            if (MS.BAND == BAND_HALL)
                 BANDLabel.Text = "High B-Field (DC - 1kHz)";
-            else if (MS.BAND == 1)
+            else if (MS.BAND == BAND_LF)
                 BANDLabel.Text = "LF (DC - 1 kHz)";
-            else if (MS.BAND == 2)
+            else if (MS.BAND == BAND_MF)
                 BANDLabel.Text = "MF (DC - 10 kHz)";
-            else if (MS.BAND == 3)
+            else if (MS.BAND == BAND_HF)
                 BANDLabel.Text = "HF (DC - 100 kHz)";
 
             // Only fix types '1' and '2' count as a position. Every other character, including a
@@ -149,14 +149,14 @@ namespace MagnetometerViewer
             // separate 3072-point tables. Any unknown selection falls back to the boxcar window.
             switch (selectedFFTWindow)
                 {
-                    case 0:
+                    case FFTWindow.Rectangular:
                     W = BoxcarWin;
                     break;
-                    case 1:    
+                    case FFTWindow.FlatTop:    
                     if (FFTLength == 4096) { W = FlattopWin; }
                     else { W = FlattopWin3072; }        
                     break; 
-                    case 2:    
+                    case FFTWindow.BlackmanHarris:    
                     if (FFTLength == 4096) { W = BlackmanHarrisWin; }
                     else { W = BlackmanHarrisWin3072; }        
                     break; 
@@ -211,7 +211,7 @@ namespace MagnetometerViewer
             int start_index = 1;
             // The movement index is only computed for band 1 samples. All others get -1 and are
             // not flagged as computed.
-            if(MSIMU.BAND != 1)
+            if(MSIMU.BAND != BAND_LF)
             {
                 MSIMU.IMU_MovementIndex = -1;
                 return;
@@ -353,19 +353,19 @@ namespace MagnetometerViewer
             {                
                 
                 case 0:
-                    selectedBand = 1;
+                    selectedBand = BAND_LF;
                     break;
                 case 1:
-                    selectedBand = 2;
+                    selectedBand = BAND_MF;
                     break;
                 case 2:
-                    selectedBand = 3;
+                    selectedBand = BAND_HF;
                     break;
                 case 3:
-                    selectedBand = 0;
+                    selectedBand = BAND_HALL;
                     break;
                 default:
-                    selectedBand = 1;
+                    selectedBand = BAND_LF;
                     break;
             }
         }
@@ -494,16 +494,16 @@ namespace MagnetometerViewer
                 // the plotted sample afterwards.
                 MS = MMdata.samples[i];
                 DeviceCalData.calibrate(MS);
-                if (MS.BAND != 3)
+                if (MS.BAND != BAND_HF)
                 {
                     compute_FFT(MS, 4096);
                 }
-                if (MS.BAND == 3)
+                if (MS.BAND == BAND_HF)
                 {
                     compute_FFT(MS, 3072);
                 }
 
-                if (MS.BAND == 1 && !MS.IMU_MovementIndexComputed) // compute the motion index for this measurement
+                if (MS.BAND == BAND_LF && !MS.IMU_MovementIndexComputed) // compute the motion index for this measurement
                 {                    
                     double scalingFactor = 1000.0 / 32768.0; // this is to convert this index in the same units as the other EMF: Bands
                     compute_IMUindex(MS,scalingFactor);
@@ -525,20 +525,20 @@ namespace MagnetometerViewer
                     // The two settings flags move LF bands into MF samples and MF bands into HF
                     // samples instead. Bands not covered stay 0, which the plot treats as an empty
                     // point.
-                    if (((MS.BAND == 0) && ((endfreqs[dataIndex] <= 1000) && (!appSettings.add_LFband_to_MFmeas ))) ||
-                        ((MS.BAND == 1) && ((endfreqs[dataIndex] <= 1000) && (!appSettings.add_LFband_to_MFmeas))) ||
-                        ((MS.BAND == 2) && ((endfreqs[dataIndex] > 1000) && (endfreqs[dataIndex] <= 10000) && (!appSettings.add_MFband_to_HFmeas))) ||
-                        ((MS.BAND == 3) && ((endfreqs[dataIndex] > 10000) && (endfreqs[dataIndex] <= 100000)))||
-                        ((MS.BAND == 2) && ((endfreqs[dataIndex] <= 1000) && (appSettings.add_LFband_to_MFmeas))) ||
-                        ((MS.BAND == 3) && ((endfreqs[dataIndex] > 1000) && (endfreqs[dataIndex] <= 10000) && (appSettings.add_MFband_to_HFmeas))))
+                    if (((MS.BAND == BAND_HALL) && ((endfreqs[dataIndex] <= 1000) && (!appSettings.add_LFband_to_MFmeas ))) ||
+                        ((MS.BAND == BAND_LF) && ((endfreqs[dataIndex] <= 1000) && (!appSettings.add_LFband_to_MFmeas))) ||
+                        ((MS.BAND == BAND_MF) && ((endfreqs[dataIndex] > 1000) && (endfreqs[dataIndex] <= 10000) && (!appSettings.add_MFband_to_HFmeas))) ||
+                        ((MS.BAND == BAND_HF) && ((endfreqs[dataIndex] > 10000) && (endfreqs[dataIndex] <= 100000)))||
+                        ((MS.BAND == BAND_MF) && ((endfreqs[dataIndex] <= 1000) && (appSettings.add_LFband_to_MFmeas))) ||
+                        ((MS.BAND == BAND_HF) && ((endfreqs[dataIndex] > 1000) && (endfreqs[dataIndex] <= 10000) && (appSettings.add_MFband_to_HFmeas))))
                     {
-                        if (MS.BAND == 0)
+                        if (MS.BAND == BAND_HALL)
                         { factor = 1; }
-                        if (MS.BAND == 1)
+                        if (MS.BAND == BAND_LF)
                         { factor = 1; }
-                        if (MS.BAND == 2)
+                        if (MS.BAND == BAND_MF)
                         { factor = 10; }
-                        if (MS.BAND == 3)
+                        if (MS.BAND == BAND_HF)
                         { factor = 100; }
 
                         // The band edges are converted from Hz to bins using the Hz per bin of the
@@ -570,10 +570,10 @@ namespace MagnetometerViewer
                             double correction_factor = 1;
                             switch (selectedFFTWindow)
                             {
-                                case 1:
+                                case FFTWindow.FlatTop:
                                     correction_factor = 3.771;
                                     break;
-                                case 2:
+                                case FFTWindow.BlackmanHarris:
                                     correction_factor = 2.005;
                                     break; 
                                 default:
@@ -592,7 +592,7 @@ namespace MagnetometerViewer
                                     // pre-multiplied by sqrt(c). For example, with c = 3.771,
                                     // (DC*sqrt(c))^2 / c = DC^2, which leaves its contribution
                                     // unchanged by the division below.
-                                    if (selectedFFTWindow != 0)
+                                    if (selectedFFTWindow != FFTWindow.Rectangular)
                                     {
                                         MS.FFTdataX[indT] = MS.FFTdataX[indT] * Math.Sqrt(correction_factor);
                                         MS.FFTdataY[indT] = MS.FFTdataY[indT] * Math.Sqrt(correction_factor);

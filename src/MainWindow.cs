@@ -44,7 +44,7 @@ namespace MagnetometerViewer
         int selectedFFTWindow;
 
 
-        int selectedBand = 1;
+        int selectedBand = BAND_LF;
 
         const int BAND_LF = 1;
         const int BAND_MF = 2;
