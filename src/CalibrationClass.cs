@@ -257,7 +257,7 @@ namespace MagnetometerViewer
             Thread.Sleep(10);
             _serialPort.DiscardInBuffer();
             putSerialByte(_serialPort, 'c');
-            putSerialByte(_serialPort, (char)0); // read
+            putSerialByte(_serialPort, (char)READ);
             try
             {
                 string tmpstr = _serialPort.ReadLine();

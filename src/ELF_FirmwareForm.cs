@@ -210,8 +210,8 @@ namespace MagnetometerViewer
 
             // Rounds the size up to whole 512-byte pages. Example: 0x2A10 becomes 0x2C00, which is
             // 22 pages.
-            if(BinarySize % 0x200 != 0)
-                BinarySize+= 0x200-(BinarySize % 0x200);
+            if(BinarySize % AVR32_FLASHC_PAGE_SIZE != 0)
+                BinarySize+= AVR32_FLASHC_PAGE_SIZE-(BinarySize % AVR32_FLASHC_PAGE_SIZE);
             
             BinarySizePages = BinarySize / AVR32_FLASHC_PAGE_SIZE;
 
@@ -302,7 +302,7 @@ namespace MagnetometerViewer
             Thread.Sleep(100);
             progressBar1.Value = 0;
             page = 16;
-            pDataStart = 0x2000;
+            pDataStart = USER_PROGRAM_START_ADDR;
             uint diff;
             byte[] FromDevice = new byte[AVR32_FLASHC_PAGE_SIZE];
 
