@@ -91,7 +91,7 @@ namespace MagnetometerViewer
              // This inverts the mapping in BarScaleSlider_Scroll, where scale = round(0.02 *
              // v^1.85) * 10, so v = (5 * scale)^(1/1.85). For example, slider 50 gives 280 m, and
              // 5 * 280 = 1400, whose 1.85th root is about 50.2, which rounds back to 50.
-             BarScaleSlider.Value = (int)Math.Round(Math.Pow((5 * currentValues.BarScale), ((double)1 / (double)(1.85))));
+             BarScaleSlider.Value = (int)Math.Round(Math.Pow(5 * currentValues.BarScale, 1 / 1.85));
              BarScaleSlider_Scroll(sender, e);
 
              // These display settings come from the caller's object, so the local save on closing

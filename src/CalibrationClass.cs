@@ -301,7 +301,7 @@ namespace MagnetometerViewer
                 day = 1;
             }
             CalDate = new DateTime(year, month, day, 0, 0, 0);
-            RefTemp = (double)responseBytes[3];
+            RefTemp = responseBytes[3];
 
             int offs = 4;
             for (int b = 0; b < 4; b++)
@@ -373,7 +373,6 @@ namespace MagnetometerViewer
             }
             StreamReader sr;
             sr = new StreamReader(openFileDialog1.FileName);
-            string filename = openFileDialog1.SafeFileName;
             string alltxt = sr.ReadToEnd();
             sr.Close();
 

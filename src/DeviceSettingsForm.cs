@@ -157,7 +157,7 @@ namespace MagnetometerViewer
             if ((data3 & 0x04) != 0) CheckMF.Checked = true;
             if ((data3 & 0x08) != 0) CheckHF.Checked = true;
             // Quarter-second steps give fractional seconds here, e.g. 10 gives "2.5".
-            IntervalSelector.SelectedText = ((double)data4 / 4.0).ToString();
+            IntervalSelector.SelectedText = (data4 / 4.0).ToString();
             checkLockCode();
         }
 

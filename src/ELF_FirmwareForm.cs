@@ -161,7 +161,7 @@ namespace MagnetometerViewer
             {
                 try
                 {
-                    _serialPort.BaudRate = Convert.ToInt32(3000000);
+                    _serialPort.BaudRate = 3000000;
                     _serialPort.Parity = Parity.None;
                     _serialPort.DataBits = 8;
                     _serialPort.StopBits = StopBits.One;

@@ -35,9 +35,9 @@ namespace MagnetometerViewer
             // and 0.5 GiB.
             while (remaining != 0)
             {
-                UInt64 temp = Math.Min(block, remaining);
-                arrays.Add(new byte[Math.Min(block, temp)]);
-                remaining -= temp;
+                UInt64 chunkSize = Math.Min(block, remaining);
+                arrays.Add(new byte[chunkSize]);
+                remaining -= chunkSize;
             }
         }
 

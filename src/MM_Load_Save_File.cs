@@ -117,7 +117,7 @@ namespace MagnetometerViewer
                 cal_day = 1;
             FileCalData.CalDate = new DateTime(cal_year, cal_month, cal_day, 0, 0, 0); 
 
-            FileCalData.RefTemp = (int)inputBuffer[3];
+            FileCalData.RefTemp = inputBuffer[3];
 
             // Calibration fields begin at byte 4, after the three date bytes and RefTemp. Every
             // offset below is relative to this base, and the layout must match SaveRAWdata
@@ -320,8 +320,6 @@ namespace MagnetometerViewer
                                                     // Therefore, the Magnetometer app reads them at the fastest
                                                     // possible speed.
 
-                int maxofthree = MAXIMUM_ELEMENTS;
-
                 // Each IMU axis holds 1024 16-bit values, a 2048-byte block. Y follows X and Z
                 // follows Y.
                 int ptr0 = 2 * MAXIMUM_ELEMENTS;
@@ -330,7 +328,7 @@ namespace MagnetometerViewer
                 int ptr1 = 24652;
                 int tempIMUptr = 0;
 
-                for (int i = 0; i < maxofthree; i++)
+                for (int i = 0; i < MAXIMUM_ELEMENTS; i++)
                 {
                     tempIMUptr = 2 * i + ptr1;
 
@@ -1421,11 +1419,9 @@ namespace MagnetometerViewer
                         TL_scale = "Exposure Index: " + MMdata.TL_ScaleOrMask + " [%]";
                     }
 
-                    string haed1 = "";
                     string haed2 = "";
 
                     string currLine1 = "";
-                    string currLine2 = "";
 
                     // info line 1: Version Info
                     DeviceInfo dev_info = new DeviceInfo();
@@ -1935,9 +1931,7 @@ namespace MagnetometerViewer
         string generateFileName_Date()
         {
 
-            string extension = "Export_ELF_" + DateTime.Now.Year.ToString("0000") + "-" + DateTime.Now.Month.ToString("00") + "-" + DateTime.Now.Day.ToString("00") + "_" + DateTime.Now.Hour.ToString("00") + DateTime.Now.Minute.ToString("00");
-
-            return extension;
+            return "Export_ELF_" + DateTime.Now.Year.ToString("0000") + "-" + DateTime.Now.Month.ToString("00") + "-" + DateTime.Now.Day.ToString("00") + "_" + DateTime.Now.Hour.ToString("00") + DateTime.Now.Minute.ToString("00");
         }
     }
 }

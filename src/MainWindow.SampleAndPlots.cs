@@ -387,8 +387,8 @@ namespace MagnetometerViewer
             // measurement.
             MS = MMdata.samples[PlottedSample];
 
-            TimeLinePlot.ChartAreas[0].CursorX.SetCursorPosition((double)(PlottedSample + 1));
-            ExposureIndexPlot.ChartAreas[0].CursorX.SetCursorPosition((double)(PlottedSample + 1));
+            TimeLinePlot.ChartAreas[0].CursorX.SetCursorPosition(PlottedSample + 1);
+            ExposureIndexPlot.ChartAreas[0].CursorX.SetCursorPosition(PlottedSample + 1);
 
 
             // Calibration must come before plotting because the time-domain plot reads the
@@ -459,7 +459,7 @@ namespace MagnetometerViewer
 
                     IMUPlot.ChartAreas[0].AxisY.LabelStyle.Format = "F1";
                     IMUPlot.ChartAreas[0].AxisX.LabelStyle.Format = "F0";
-                    IMUPlot.ChartAreas[0].AxisX.Title = "Time [ms]"; ;
+                    IMUPlot.ChartAreas[0].AxisX.Title = "Time [ms]";
                     IMUPlot.ChartAreas[0].AxisX.TitleFont = new Font("Arial", 12);
                     IMUPlot.ChartAreas[0].AxisX.LabelStyle.Font = new Font("Arial", 10);
                 }
@@ -527,8 +527,8 @@ namespace MagnetometerViewer
             }
 
             IMUPlot.Series[0].Enabled = checkBoxX.Checked; 
-            IMUPlot.Series[1].Enabled = checkBoxY.Checked; ;
-            IMUPlot.Series[2].Enabled = checkBoxZ.Checked; ;
+            IMUPlot.Series[1].Enabled = checkBoxY.Checked;
+            IMUPlot.Series[2].Enabled = checkBoxZ.Checked;
 
         }
 
@@ -567,7 +567,7 @@ namespace MagnetometerViewer
 
             MyTimeDomainPlot.ChartAreas[0].AxisY.LabelStyle.Format = "F1";
             MyTimeDomainPlot.ChartAreas[0].AxisX.LabelStyle.Format = "F0";
-            MyTimeDomainPlot.ChartAreas[0].AxisX.Title = "Time [ms]"; ;
+            MyTimeDomainPlot.ChartAreas[0].AxisX.Title = "Time [ms]";
             MyTimeDomainPlot.ChartAreas[0].AxisX.TitleFont = new Font("Arial", 12);
             MyTimeDomainPlot.ChartAreas[0].AxisX.LabelStyle.Font = new Font("Arial", 10); 
             

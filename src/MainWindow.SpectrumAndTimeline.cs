@@ -313,8 +313,7 @@ namespace MagnetometerViewer
             }
             else
             {
-                string DLinfoTxt = DLtext;
-                DownloadInfoLabel.Text = DLinfoTxt;
+                DownloadInfoLabel.Text = DLtext;
                 MyScrollBar.Maximum = DLsamples;
                 if (updateplot)
                     update_FFTandTimePlots();

@@ -292,7 +292,7 @@ namespace MagnetometerViewer
             }
             else
             {
-                DropdownCOM.Text = (_serialPort.PortName.ToString());
+                DropdownCOM.Text = _serialPort.PortName;
             }
         }
 
@@ -377,7 +377,7 @@ namespace MagnetometerViewer
                 SerialStatusLabel.Text = "Connecting...";
                 SerialStatusLabel.Refresh();
                 _serialPort.PortName = DropdownCOM.SelectedValue.ToString();
-                _serialPort.BaudRate = Convert.ToInt32(1000000);
+                _serialPort.BaudRate = 1000000;
                 _serialPort.Parity = Parity.None;
                 _serialPort.DataBits = 8;
                 _serialPort.StopBits = StopBits.One;
@@ -643,14 +643,12 @@ namespace MagnetometerViewer
             // Raw buffer size is 512 bytes per sector for numSD - 1 sectors, since sector 0 is
             // skipped; numSD = 123 gives 62464 bytes.
             long fileindex = 512 * ((long)numSD - 1);
-            ulong ufileindex = (ulong)fileindex;
 
-            RAWdata = new LargeByteArray(ufileindex);
+            RAWdata = new LargeByteArray((ulong)fileindex);
             GC.Collect();
 
             int smpllp = 1;
             int stsm = 0;
-            int PEC = 0;
             int idx=0;
             int S1 = 0;
             int S2 = 0;
@@ -670,9 +668,7 @@ namespace MagnetometerViewer
                     // read, minus the blocks skipped as defective, so it holds only the kept
                     // blocks back to back.
                     long ressize = 512 * ((long)smpllp  - (long)61 * ndefectsamples - 1);
-                    fileindex = ressize;
-                    ufileindex = (ulong)ressize;
-                    RAWdata.resize(ufileindex);
+                    RAWdata.resize((ulong)ressize);
                     ExpomDownloading = 0;
                     DowloadButton.BeginInvoke(new Action(() => DowloadButton.Text = "Download Data"));
                     CalcButton.BeginInvoke(new Action(() => CalcButton_Click(new object(), new EventArgs())));
@@ -680,7 +676,7 @@ namespace MagnetometerViewer
                     return;
                 }
                 _serialPort.DiscardInBuffer();
-                stsm = 0; idx = 0; PEC = 0;
+                stsm = 0; idx = 0;
                 // Each block is requested up to five times; after a checksum mismatch 'N' is sent
                 // and the loop re-sends 'M'. If all five tries fail, stsm stays 0 and the block is
                 // handled as defective below.
@@ -800,7 +796,7 @@ namespace MagnetometerViewer
                     MMdata.addSample(MD);
 
 
-                    double progress = (100.0 * (double)smpllp) / (double)numSD;
+                    double progress = 100.0 * smpllp / numSD;
                     int blocks_remaining = (numSD - smpllp) / 61;
                     
                     MyFunction.Invoke(blocks_remaining.ToString() + " remaining (" + progress.ToString("F1") + "% done)", 0, false);
@@ -830,7 +826,7 @@ namespace MagnetometerViewer
                 // After a full download, defective blocks are removed from the end of the raw
                 // buffer, because kept blocks were packed toward the front.
                 int Dsize = 61*512*ndefectsamples;
-                RAWdata.resize((ulong)((ulong)fileindex - (ulong)Dsize));
+                RAWdata.resize((ulong)fileindex - (ulong)Dsize);
             }
                 DowloadButton.BeginInvoke(new Action(() => DowloadButton.Text = "Download Data"));
                 CalcButton.BeginInvoke(new Action(() => CalcButton_Click(new object(), new EventArgs())));

@@ -109,9 +109,7 @@ namespace MagnetometerViewer
 			int yy = 16*Convert.ToInt32(s.Substring(2,1)) + Convert.ToInt32(s.Substring(3,1));
 			int zz = 16*Convert.ToInt32(s.Substring(4,1)) + Convert.ToInt32(s.Substring(5,1));
 			
-			int ret = zz + 0x100*yy + 0x10000*xx;
-			
-			return ret;
+			return zz + 0x100*yy + 0x10000*xx;
 		}
 		
 		/// <summary>
