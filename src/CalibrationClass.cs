@@ -112,7 +112,7 @@ namespace MagnetometerViewer
         public void calibrate(measurementSample MS)
         {
             int currentBand = 0;
-            int axis;
+            int i;
             int numSamples;
             int band = MS.BAND;
 
@@ -151,19 +151,18 @@ namespace MagnetometerViewer
             MS.DCcomponentX = 0;
             MS.DCcomponentY = 0;
             MS.DCcomponentZ = 0;
-            // The loop index walks samples, not axes. All raw and calibrated arrays must be at
-            // least as long as RawDataX.
-            for (axis = 0; axis < numSamples; axis++)
+            // All raw and calibrated arrays must be at least as long as RawDataX.
+            for (i = 0; i < numSamples; i++)
             {
                 //remove Offset and divide for calibration factor 
-                MS.CalibratedDataX[axis] = (MS.RawDataX[axis] - OffsetX) / CalibChX;
-                MS.CalibratedDataY[axis] = (MS.RawDataY[axis] - OffsetY) / CalibChY;
-                MS.CalibratedDataZ[axis] = (MS.RawDataZ[axis] - OffsetZ) / CalibChZ;
+                MS.CalibratedDataX[i] = (MS.RawDataX[i] - OffsetX) / CalibChX;
+                MS.CalibratedDataY[i] = (MS.RawDataY[i] - OffsetY) / CalibChY;
+                MS.CalibratedDataZ[i] = (MS.RawDataZ[i] - OffsetZ) / CalibChZ;
 
-                MS.DCcomponentX += MS.CalibratedDataX[axis];
-                MS.DCcomponentY += MS.CalibratedDataY[axis];
-                MS.DCcomponentZ += MS.CalibratedDataZ[axis];
-                MS.CalibratedDataTotal[axis] = Math.Sqrt((MS.CalibratedDataX[axis] * MS.CalibratedDataX[axis]) + (MS.CalibratedDataY[axis] * MS.CalibratedDataY[axis]) + (MS.CalibratedDataZ[axis] * MS.CalibratedDataZ[axis]));
+                MS.DCcomponentX += MS.CalibratedDataX[i];
+                MS.DCcomponentY += MS.CalibratedDataY[i];
+                MS.DCcomponentZ += MS.CalibratedDataZ[i];
+                MS.CalibratedDataTotal[i] = Math.Sqrt((MS.CalibratedDataX[i] * MS.CalibratedDataX[i]) + (MS.CalibratedDataY[i] * MS.CalibratedDataY[i]) + (MS.CalibratedDataZ[i] * MS.CalibratedDataZ[i]));
             }
 
             // An empty sample, numSamples = 0, gives NaN for the DC components here.

@@ -122,42 +122,42 @@ namespace MagnetometerViewer
             putSerialByte('e');
             putSerialByte('\0');
             putSerialByte(':');
-            int data = _serialPort.ReadByte();
+            int GPSon = _serialPort.ReadByte();
             putSerialByte('e');
             putSerialByte('\0');
             putSerialByte(';');
-            int data1 = _serialPort.ReadByte();
+            int WiFion = _serialPort.ReadByte();
             putSerialByte('e');
             putSerialByte('\0');
             putSerialByte('?');
-            int data2 = _serialPort.ReadByte();
+            int IMUon = _serialPort.ReadByte();
             putSerialByte('e');
             putSerialByte('\0');
             putSerialByte('>');
-            int data3 = _serialPort.ReadByte();
+            int mFbands = _serialPort.ReadByte();
             putSerialByte('e');
             putSerialByte('\0');
             putSerialByte('<');
             // The interval is split over two addresses, '<' for the low byte and '=' for the high
             // byte. It is counted in quarter seconds, so 0x90 low and 0x01 high give 400, which is
             // 100 s.
-            int data4 = _serialPort.ReadByte();
+            int measInterval = _serialPort.ReadByte();
             putSerialByte('e');
             putSerialByte('\0');
             putSerialByte('=');
-            data4 += 256 * _serialPort.ReadByte();
+            measInterval += 256 * _serialPort.ReadByte();
 
-            if (data == 1) checkGPS.Checked = true;
-            if (data1 == 1) checkWiFi.Checked = true;
-            if (data2 == 1) checkIMU.Checked = true;
+            if (GPSon == 1) checkGPS.Checked = true;
+            if (WiFion == 1) checkWiFi.Checked = true;
+            if (IMUon == 1) checkIMU.Checked = true;
             // Band bits: 1 = High-B, 2 = LF, 4 = MF, 8 = HF. SaveSettings_Click builds the same
             // mask.
-            if ((data3 & 0x01) != 0) CheckHALL.Checked = true;
-            if ((data3 & 0x02) != 0) CheckLF.Checked = true;
-            if ((data3 & 0x04) != 0) CheckMF.Checked = true;
-            if ((data3 & 0x08) != 0) CheckHF.Checked = true;
+            if ((mFbands & 0x01) != 0) CheckHALL.Checked = true;
+            if ((mFbands & 0x02) != 0) CheckLF.Checked = true;
+            if ((mFbands & 0x04) != 0) CheckMF.Checked = true;
+            if ((mFbands & 0x08) != 0) CheckHF.Checked = true;
             // Quarter-second steps give fractional seconds here, e.g. 10 gives "2.5".
-            IntervalSelector.SelectedText = (data4 / 4.0).ToString();
+            IntervalSelector.SelectedText = (measInterval / 4.0).ToString();
             checkLockCode();
         }
 
@@ -336,16 +336,16 @@ namespace MagnetometerViewer
             putSerialByte('e');
             putSerialByte('\0');
             putSerialByte('B');
-            int data21 = _serialPort.ReadByte();
+            int highByte = _serialPort.ReadByte();
             putSerialByte('e');
             putSerialByte('\0');
             putSerialByte('C');
-            int data22 = _serialPort.ReadByte();
+            int middleByte = _serialPort.ReadByte();
             putSerialByte('e');
             putSerialByte('\0');
             putSerialByte('D');
-            int data23 = _serialPort.ReadByte();
-            return data23 + (data22 << 8) + (data21 << 16);
+            int lowByte = _serialPort.ReadByte();
+            return lowByte + (middleByte << 8) + (highByte << 16);
         }
         
         private void checkLockCode()

@@ -57,9 +57,9 @@ namespace MagnetometerViewer
             OpenFileDialog ofd = new OpenFileDialog();
             ofd.Filter = "ExpoM-ELF Device Settings File|*.eelf";
             ofd.Title = "Please choose a Device Settings File";
-            DialogResult saveResult = ofd.ShowDialog();
+            DialogResult dialogResult = ofd.ShowDialog();
 
-            if (saveResult != DialogResult.OK)
+            if (dialogResult != DialogResult.OK)
                 return -1;
 
 
@@ -68,7 +68,7 @@ namespace MagnetometerViewer
 
             try
             {
-                if (saveResult == DialogResult.OK)
+                if (dialogResult == DialogResult.OK)
                 {
                     System.IO.StreamReader sr = new System.IO.StreamReader(ofd.FileName);
                     dataText = sr.ReadToEnd();

@@ -289,7 +289,7 @@ namespace MagnetometerViewer
         {
             try
             {
-                System.IO.StreamReader FirmwareFile=null;
+                System.IO.StreamReader settingsFile=null;
                
                 if (mode == "EXTERNAL")
                 {
@@ -303,14 +303,14 @@ namespace MagnetometerViewer
                     if (dr == System.Windows.Forms.DialogResult.Cancel)
                         return (-3);
                     else if (dr == System.Windows.Forms.DialogResult.OK)
-                        FirmwareFile = new System.IO.StreamReader(FD.FileName);
+                        settingsFile = new System.IO.StreamReader(FD.FileName);
                 }
                 else
                 {
-                    FirmwareFile = new System.IO.StreamReader("ELFsettings.dat");
+                    settingsFile = new System.IO.StreamReader("ELFsettings.dat");
                 }
-                string str = FirmwareFile.ReadToEnd();
-                FirmwareFile.Close();
+                string str = settingsFile.ReadToEnd();
+                settingsFile.Close();
 
                 //sanity check
                 if (str.Length >= 10)

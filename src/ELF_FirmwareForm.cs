@@ -59,10 +59,10 @@ namespace MagnetometerViewer
             
             int i = 0;
             BinarySize = 0;
-            uint Tmp=0;
+            uint ByteCount=0;
             uint Checksum=0;
-            uint AddrUpper=0;
-            uint ChkAddr = 0;
+            uint RecordAddress=0;
+            uint RecordType = 0;
 
             char[] HexVal = { '0', '0' };
 
@@ -81,20 +81,20 @@ namespace MagnetometerViewer
                     #region readByteCount
                     HexVal[0] = FirmwareData[i++];
                     HexVal[1] = FirmwareData[i];
-                    Tmp = hex2num(HexVal);
-                    Checksum += Tmp;
+                    ByteCount = hex2num(HexVal);
+                    Checksum += ByteCount;
                     #endregion
-                    #region readUpperAddr
+                    #region readAddress
                     i++;
                     HexVal[0] = FirmwareData[i++];
                     HexVal[1] = FirmwareData[i];
-                    AddrUpper = (uint)256* hex2num(HexVal);
+                    RecordAddress = (uint)256* hex2num(HexVal);
                     Checksum+= hex2num(HexVal);
 
                     i++;
                     HexVal[0] = FirmwareData[i++];
                     HexVal[1] = FirmwareData[i];
-                    AddrUpper += hex2num(HexVal);
+                    RecordAddress += hex2num(HexVal);
                     Checksum+= hex2num(HexVal);
                     
                     #endregion
@@ -102,7 +102,7 @@ namespace MagnetometerViewer
                     i++;
                     HexVal[0] = FirmwareData[i++];
                     HexVal[1] = FirmwareData[i];
-                    ChkAddr = hex2num(HexVal);
+                    RecordType = hex2num(HexVal);
                     Checksum += hex2num(HexVal);
                     #endregion
 
@@ -113,17 +113,17 @@ namespace MagnetometerViewer
 
                     // Only type 00 data records are stored; other types are skipped one character
                     // at a time until the next ':'.
-                    if (ChkAddr == 0)
+                    if (RecordType == 0)
                     {
                         // Pads the image forward until its low 16 bits equal the record address;
                         // the upper address bits from type 04 records are never applied.
-                        if (BinarySize % 0x10000 != AddrUpper)
+                        if (BinarySize % 0x10000 != RecordAddress)
                         {
-                            while (BinarySize % 0x10000 != AddrUpper)
+                            while (BinarySize % 0x10000 != RecordAddress)
                                 BinarySize++;
                         }
 
-                        for (int j = 0; j < Tmp; j++)
+                        for (int j = 0; j < ByteCount; j++)
                         {
                             i++;
                             HexVal[0] = FirmwareData[i++];

@@ -293,7 +293,7 @@ namespace MagnetometerViewer
                     return MMdata;
                 }
 
-                int aux, pointerX, pointerY, pointerZ;
+                int pointerX, pointerY, pointerZ;
                 pointerZ = 0;
 
                 // The three axis blocks are stored one after another from record offset 76: X
@@ -302,9 +302,7 @@ namespace MagnetometerViewer
                 // DataSizeX alone.
                 for (int i = 0; i < currSample.DataSizeX; i++)
                 {
-                    aux = 2 * i + 76;
-
-                    pointerX = aux;
+                    pointerX = 2 * i + 76;
                     pointerY = pointerX + bytes_per_sample * currSample.DataSizeX;
                     pointerZ = pointerY + bytes_per_sample * currSample.DataSizeY;
                     // The high byte is masked to 0xFF00 before the cast so the value is read as
@@ -322,21 +320,21 @@ namespace MagnetometerViewer
 
                 // Each IMU axis holds 1024 16-bit values, a 2048-byte block. Y follows X and Z
                 // follows Y.
-                int ptr0 = 2 * MAXIMUM_ELEMENTS;
+                int IMUaxisBytes = 2 * MAXIMUM_ELEMENTS;
                 // The IMU data starts at a fixed record offset of 24652. The three blocks end at
                 // 24652 + 6144 = 30796, before the trigger-source byte at 30800.
-                int ptr1 = 24652;
+                int IMUstart = 24652;
                 int tempIMUptr = 0;
 
                 for (int i = 0; i < MAXIMUM_ELEMENTS; i++)
                 {
-                    tempIMUptr = 2 * i + ptr1;
+                    tempIMUptr = 2 * i + IMUstart;
 
                     // The high byte is shifted and added, then the sum is cast to short, so values
                     // of 0x8000 and above come out negative.
                     currSample.IMUdataX[i] = (short)(((inputBuffer[j + (ulong)tempIMUptr]) << 8) + inputBuffer[j + (ulong)(tempIMUptr + 1)]);
-                    currSample.IMUdataY[i] = (short)(((inputBuffer[j + (ulong)(tempIMUptr + ptr0)]) << 8) + inputBuffer[j + (ulong)(tempIMUptr + ptr0 + 1)]);
-                    currSample.IMUdataZ[i] = (short)(((inputBuffer[j + (ulong)(tempIMUptr + 2 * ptr0)]) << 8) + inputBuffer[j + (ulong)(tempIMUptr + 2 * ptr0 + 1)]);
+                    currSample.IMUdataY[i] = (short)(((inputBuffer[j + (ulong)(tempIMUptr + IMUaxisBytes)]) << 8) + inputBuffer[j + (ulong)(tempIMUptr + IMUaxisBytes + 1)]);
+                    currSample.IMUdataZ[i] = (short)(((inputBuffer[j + (ulong)(tempIMUptr + 2 * IMUaxisBytes)]) << 8) + inputBuffer[j + (ulong)(tempIMUptr + 2 * IMUaxisBytes + 1)]);
                 }
 
                 currSample.TriggerSource = inputBuffer[j + 30800];
@@ -1191,7 +1189,7 @@ namespace MagnetometerViewer
 
 
                 // data rows
-                int i2 = 0;
+                int sampleIndex = 0;
                 // The row counters for each sheet start below the 3 header rows.
                 int LFppointer, MFppointer, HFppointer, HALLppointer;
 
@@ -1199,14 +1197,14 @@ namespace MagnetometerViewer
                 MFppointer = 4;
                 HFppointer = 4;
                 HALLppointer = 4;
-                while (i2 < MMdata.NofMeasurements)
+                while (sampleIndex < MMdata.NofMeasurements)
                 {
-                    measurementSample currSample = MMdata.samples[i2];
+                    measurementSample currSample = MMdata.samples[sampleIndex];
                     // Samples are assumed to be in time order. Those before the window are
                     // skipped, and the first one after it ends the export.
                     if (currSample.dateTime < StartTimestamp)
                     {
-                        i2++;
+                        sampleIndex++;
                         continue;
                     }
                     if (currSample.dateTime > StopTimestamp)
@@ -1233,10 +1231,10 @@ namespace MagnetometerViewer
                         {
                             if (appSettings.MeasurementBand[j] == BAND_LF)
                             {
-                                // The chart point index i2 is the sample index. This relies on
+                                // The chart point index is the sample index. This relies on
                                 // each series holding one point per sample, in the same order as
                                 // MMdata.samples.
-                                LFdataSheet.Cells[LFppointer, cPointer++].Value = TimeLinePlot.Series[j].Points[i2].YValues[0];
+                                LFdataSheet.Cells[LFppointer, cPointer++].Value = TimeLinePlot.Series[j].Points[sampleIndex].YValues[0];
                             }
                         }
 
@@ -1267,7 +1265,7 @@ namespace MagnetometerViewer
                         {
                             if (appSettings.MeasurementBand[j] == BAND_MF)
                             {
-                                MFdataSheet.Cells[MFppointer, cPointer++].Value = TimeLinePlot.Series[j].Points[i2].YValues[0];
+                                MFdataSheet.Cells[MFppointer, cPointer++].Value = TimeLinePlot.Series[j].Points[sampleIndex].YValues[0];
                             }
                         }
 
@@ -1298,7 +1296,7 @@ namespace MagnetometerViewer
                         {
                             if (appSettings.MeasurementBand[j] == BAND_HF)
                             {
-                                HFdataSheet.Cells[HFppointer, cPointer++].Value = TimeLinePlot.Series[j].Points[i2].YValues[0];
+                                HFdataSheet.Cells[HFppointer, cPointer++].Value = TimeLinePlot.Series[j].Points[sampleIndex].YValues[0];
                             }
                         }
 
@@ -1332,7 +1330,7 @@ namespace MagnetometerViewer
                             // written for this sheet.
                             if (appSettings.MeasurementBand[j] == BAND_LF)
                             {
-                                HALLdataSheet.Cells[HALLppointer, cPointer++].Value = TimeLinePlot.Series[j].Points[i2].YValues[0];
+                                HALLdataSheet.Cells[HALLppointer, cPointer++].Value = TimeLinePlot.Series[j].Points[sampleIndex].YValues[0];
                             }
                         }
 
@@ -1356,7 +1354,7 @@ namespace MagnetometerViewer
 
                     }
 
-                    i2++;
+                    sampleIndex++;
                 }
 
                 // The date format is applied from the header row down to one row past the last
@@ -1419,7 +1417,7 @@ namespace MagnetometerViewer
                         TL_scale = "Exposure Index: " + MMdata.TL_ScaleOrMask + " [%]";
                     }
 
-                    string haed2 = "";
+                    string columnHeader = "";
 
                     string currLine1 = "";
 
@@ -1452,8 +1450,8 @@ namespace MagnetometerViewer
 
 
 
-                    haed2 = "Date and Time";
-                    haed2 = haed2 + "\tSequence Number";
+                    columnHeader = "Date and Time";
+                    columnHeader = columnHeader + "\tSequence Number";
 
                     int NofFreqs = appSettings.NofFreqs;
                     for (int i = 0; i < NofFreqs; i++)
@@ -1472,39 +1470,39 @@ namespace MagnetometerViewer
                             TL_str = freqLo.ToString() + "-" + freqHi.ToString() + " Hz [uT]";
                         }
                         currLine1 = currLine1 + "\t" + appSettings.FreqNames[i];
-                        haed2 = haed2 + "\t" + TL_str;
+                        columnHeader = columnHeader + "\t" + TL_str;
                     }
                     sw.Write(currLine1 + "\n");
-                    haed2 = haed2 + "\tDC component (X)";
-                    haed2 = haed2 + "\tDC component (Y)";
-                    haed2 = haed2 + "\tDC component (Z)";
-                    haed2 = haed2 + "\tDC component (abs)";
-                    haed2 = haed2 + "\t" + TL_scale;
-                    haed2 = haed2 + "\tBand";
-                    haed2 = haed2 + "\tGPS Fix";
-                    haed2 = haed2 + "\tGPS Lat";
-                    haed2 = haed2 + "\tGPS Lon";
-                    haed2 = haed2 + "\tGPS Altitude";
-                    haed2 = haed2 + "\tGPS HDOP";
-                    haed2 = haed2 + "\tGPS# Satellites";
-                    haed2 = haed2 + "\tGPS Speed";
-                    haed2 = haed2 + "\tMarker";
-                    haed2 = haed2 + "\tTemperature";
-                    haed2 = haed2 + "\tBattery Charge";
-                    haed2 = haed2 + "\tMeasurement Mode";
-                    haed2 = haed2 + "\tMovement Index";
-                    sw.Write(haed2 + "\n");
+                    columnHeader = columnHeader + "\tDC component (X)";
+                    columnHeader = columnHeader + "\tDC component (Y)";
+                    columnHeader = columnHeader + "\tDC component (Z)";
+                    columnHeader = columnHeader + "\tDC component (abs)";
+                    columnHeader = columnHeader + "\t" + TL_scale;
+                    columnHeader = columnHeader + "\tBand";
+                    columnHeader = columnHeader + "\tGPS Fix";
+                    columnHeader = columnHeader + "\tGPS Lat";
+                    columnHeader = columnHeader + "\tGPS Lon";
+                    columnHeader = columnHeader + "\tGPS Altitude";
+                    columnHeader = columnHeader + "\tGPS HDOP";
+                    columnHeader = columnHeader + "\tGPS# Satellites";
+                    columnHeader = columnHeader + "\tGPS Speed";
+                    columnHeader = columnHeader + "\tMarker";
+                    columnHeader = columnHeader + "\tTemperature";
+                    columnHeader = columnHeader + "\tBattery Charge";
+                    columnHeader = columnHeader + "\tMeasurement Mode";
+                    columnHeader = columnHeader + "\tMovement Index";
+                    sw.Write(columnHeader + "\n");
                     
-                    int i3 = 0;
+                    int sampleIndex = 0;
                     // The loop is bounded by the point count of the first chart series, not by the
-                    // number of samples. Index i3 addresses both samples and chart points, so the
-                    // two must stay in step.
-                    while(i3 < TimeLinePlot.Series[0].Points.Count)
+                    // number of samples. sampleIndex addresses both samples and chart points, so
+                    // the two must stay in step.
+                    while(sampleIndex < TimeLinePlot.Series[0].Points.Count)
                     {
-                        measurementSample currSample = MMdata.samples[i3];
+                        measurementSample currSample = MMdata.samples[sampleIndex];
                         if(currSample.dateTime < StartTimestamp)
                         {
-                            i3++;
+                            sampleIndex++;
                             continue;
                         }
                         if (currSample.dateTime > StopTimestamp)
@@ -1521,13 +1519,13 @@ namespace MagnetometerViewer
                             sw.Write('\t');
                             // Empty chart points, where the sample's band did not cover this
                             // frequency, are written as "n.a" rather than as a number.
-                            if (TimeLinePlot.Series[i].Points[i3].IsEmpty)
+                            if (TimeLinePlot.Series[i].Points[sampleIndex].IsEmpty)
                             {
                                 sw.Write("n.a");
                             }
                             else
                             {
-                                sw.Write(TimeLinePlot.Series[i].Points[i3].YValues[0].ToString("F4"));
+                                sw.Write(TimeLinePlot.Series[i].Points[sampleIndex].YValues[0].ToString("F4"));
                             }
 
                         }
@@ -1541,7 +1539,7 @@ namespace MagnetometerViewer
                         sw.Write(currSample.DCcomponentABS.ToString("F4"));
                         sw.Write("\t");
                         sw.Write(currSample.exportExposureIndex.ToString("F4"));
-                        int currBand = MMdata.samples[i3].BAND;
+                        int currBand = MMdata.samples[sampleIndex].BAND;
                         if (currBand == BAND_HALL)
                             sw.Write("\tHigh-B (DC-1kHz)");
                         if (currBand == BAND_LF)
@@ -1567,7 +1565,7 @@ namespace MagnetometerViewer
                         sw.Write("\t");
                         sw.Write(currSample.GPS_Speed);
                         sw.Write("\t");
-                        if (MMdata.samples[i3].MarkerFlag != 0)
+                        if (MMdata.samples[sampleIndex].MarkerFlag != 0)
                             sw.Write(currSample.MarkerFlag);
                         else
                             sw.Write(" ");
@@ -1580,7 +1578,7 @@ namespace MagnetometerViewer
                         sw.Write("\t");
                         // Movement index exists only for LF samples, the only band carrying gyro
                         // data in these exports.
-                        if(MMdata.samples[i3].BAND == BAND_LF)
+                        if(MMdata.samples[sampleIndex].BAND == BAND_LF)
                             sw.Write(currSample.IMU_MovementIndex.ToString("F2"));
                         else
                             sw.Write("n.a");
@@ -1588,7 +1586,7 @@ namespace MagnetometerViewer
 
                         sw.Write("\n");
 
-                        i3++;
+                        sampleIndex++;
                     }
                     sw.Close();
                 }
@@ -1884,19 +1882,19 @@ namespace MagnetometerViewer
         /// </summary>
         string LatToDecDeg(char[] lat, double offsetLat)
         {
-            double aux = 10 * (lat[0] - 0x30) + (lat[1] - 0x30);
-            double aux2 = 10 * (lat[2] - 0x30) + (lat[3] - 0x30) + 0.1 * (lat[5] - 0x30)
+            double degrees = 10 * (lat[0] - 0x30) + (lat[1] - 0x30);
+            double minutes = 10 * (lat[2] - 0x30) + (lat[3] - 0x30) + 0.1 * (lat[5] - 0x30)
                 + 0.01 * (lat[6] - 0x30) + 0.001 * (lat[7] - 0x30) + 0.0001 * (lat[8] - 0x30);
 
-            aux = aux + aux2 / 60.0 + offsetLat;
+            degrees = degrees + minutes / 60.0 + offsetLat;
 
             // The offset is added before the sign is applied, so on the southern hemisphere it is
             // mirrored. The square stays centered on the position because its corners are
             // symmetric.
             if (lat[9] == 'S')
-                aux = -aux;
+                degrees = -degrees;
 
-            return aux.ToString("0.000000", new CultureInfo("en-US"));
+            return degrees.ToString("0.000000", new CultureInfo("en-US"));
         }
 
         /// <summary>
@@ -1905,21 +1903,21 @@ namespace MagnetometerViewer
         /// </summary>
         string LonToDecDeg(char[] lon, char[] lat, double offsetLon)
         {
-            double auxlat = 10 * (lat[0] - 0x30) + (lat[1] - 0x30);
-            double aux = 100 * (lon[0] - 0x30) + 10 * (lon[1] - 0x30) + (lon[2] - 0x30);
-            double aux2 = 10 * (lon[3] - 0x30) + (lon[4] - 0x30) + 0.1 * (lon[6] - 0x30)
+            double latDegrees = 10 * (lat[0] - 0x30) + (lat[1] - 0x30);
+            double degrees = 100 * (lon[0] - 0x30) + 10 * (lon[1] - 0x30) + (lon[2] - 0x30);
+            double minutes = 10 * (lon[3] - 0x30) + (lon[4] - 0x30) + 0.1 * (lon[6] - 0x30)
                 + 0.01 * (lon[7] - 0x30) + 0.001 * (lon[8] - 0x30) + 0.0001 * (lon[9] - 0x30);
 
             // The offset is divided by cos(latitude) so that a degree of longitude covers the same
             // ground distance as the latitude offset. At 60° latitude the longitude offset
             // doubles.
-            aux = aux + aux2 / 60.0 + offsetLon / Math.Cos(auxlat / 180.0 * Math.PI);
+            degrees = degrees + minutes / 60.0 + offsetLon / Math.Cos(latDegrees / 180.0 * Math.PI);
 
             if (lon[10] == 'W')
-                aux = -aux;
+                degrees = -degrees;
 
             // The en-US culture forces a decimal point, which KML coordinates require.
-            return aux.ToString("0.000000", new CultureInfo("en-US"));
+            return degrees.ToString("0.000000", new CultureInfo("en-US"));
         }
 
 

@@ -300,21 +300,21 @@ namespace MagnetometerViewer
                     {
                         // When integration is skipped, the single bin in the middle of the range
                         // stands in for it, e.g. bins 20 to 25 use bin 22.
-                        int jjj = (iBinStart + iBinEnd) / 2;
+                        int centreBin = (iBinStart + iBinEnd) / 2;
 
-                        if (jjj == 0)
+                        if (centreBin == 0)
                         {
-                            MS.FFTdataX[jjj] = MS.DCcomponentX;
-                            MS.FFTdataY[jjj] = MS.DCcomponentY;
-                            MS.FFTdataZ[jjj] = MS.DCcomponentZ;
+                            MS.FFTdataX[centreBin] = MS.DCcomponentX;
+                            MS.FFTdataY[centreBin] = MS.DCcomponentY;
+                            MS.FFTdataZ[centreBin] = MS.DCcomponentZ;
                         }
                         if (MMdata.TL_ScaleOrMask == "Logarithmic")
                         {
-                            TimeLinePlot.Series[i].Points.AddXY(MS.dateTime, MS.getFFTtotal(jjj, false));
+                            TimeLinePlot.Series[i].Points.AddXY(MS.dateTime, MS.getFFTtotal(centreBin, false));
                         }
                         else
                         {
-                            TimeLinePlot.Series[i].Points.AddXY(MS.dateTime, MS.getFFTtotal(jjj, true));
+                            TimeLinePlot.Series[i].Points.AddXY(MS.dateTime, MS.getFFTtotal(centreBin, true));
                         }
                     }
                 }
@@ -490,29 +490,29 @@ namespace MagnetometerViewer
 
             selectedBand = MS.BAND;
 
-            double scalingFactorToHZ = 0;
+            double msPerSample = 0;
             // 1024 gyro samples span 1000 ms in the base bands, so each step is about 0.98 ms; the
             // other bands stretch the step by 10 or 75.
             if (selectedBand == BAND_HALL || selectedBand == BAND_LF)
             {
-                scalingFactorToHZ = 1000.0 / 1024;
+                msPerSample = 1000.0 / 1024;
             }
             if (selectedBand == BAND_MF)
             {
-                scalingFactorToHZ = 1000.0 / 1024 / 10;
+                msPerSample = 1000.0 / 1024 / 10;
 
             }
             if (selectedBand == BAND_HF)
             {
-                scalingFactorToHZ = 1000.0 / 1024 / 75;
+                msPerSample = 1000.0 / 1024 / 75;
             }
 
             //plot IMU data in time domain
             for (int i = 1; i < MS.IMUdataX.Length; i++)
             {
-                IMUPlot.Series[0].Points.AddXY(i * scalingFactorToHZ, MS.IMUdataX[i] * conversionFactorGyro);
-                IMUPlot.Series[1].Points.AddXY(i * scalingFactorToHZ, MS.IMUdataY[i] * conversionFactorGyro);
-                IMUPlot.Series[2].Points.AddXY(i * scalingFactorToHZ, MS.IMUdataZ[i] * conversionFactorGyro);
+                IMUPlot.Series[0].Points.AddXY(i * msPerSample, MS.IMUdataX[i] * conversionFactorGyro);
+                IMUPlot.Series[1].Points.AddXY(i * msPerSample, MS.IMUdataY[i] * conversionFactorGyro);
+                IMUPlot.Series[2].Points.AddXY(i * msPerSample, MS.IMUdataZ[i] * conversionFactorGyro);
             }
 
             
@@ -586,20 +586,20 @@ namespace MagnetometerViewer
 
             selectedBand = MSlocal.BAND;
 
-            double scalingFactorToHZ = 0;
+            double msPerSample = 0;
             if (selectedBand == BAND_HALL || selectedBand == BAND_LF)
             {
                 // 4096 field samples span 1000 ms in the base bands, about 0.244 ms per sample;
                 // the other bands divide the step by 10 or 75.
-                scalingFactorToHZ = 1000.0 / 4096;
+                msPerSample = 1000.0 / 4096;
             }
             if (selectedBand == BAND_MF)
             {
-                scalingFactorToHZ = 1000.0 / 4096 / 10;
+                msPerSample = 1000.0 / 4096 / 10;
             }
             if (selectedBand == BAND_HF)
             {
-                scalingFactorToHZ = 1000.0 / 4096 / 75;
+                msPerSample = 1000.0 / 4096 / 75;
             }
 
 
@@ -616,10 +616,10 @@ namespace MagnetometerViewer
             }
             for (int i = 0; i < MSlocal.RawDataX.Length; i++)
             {
-                MyTimeDomainPlot.Series[0].Points.AddXY(i * scalingFactorToHZ, MSlocal.ActiveCalibratedDataX[i] - DCcomponentX);
-                MyTimeDomainPlot.Series[1].Points.AddXY(i * scalingFactorToHZ, MSlocal.ActiveCalibratedDataY[i] - DCcomponentY);
-                MyTimeDomainPlot.Series[2].Points.AddXY(i * scalingFactorToHZ, MSlocal.ActiveCalibratedDataZ[i] - DCcomponentZ);
-                MyTimeDomainPlot.Series[3].Points.AddXY(i * scalingFactorToHZ, Math.Sqrt((MSlocal.ActiveCalibratedDataX[i] - DCcomponentX) * (MSlocal.ActiveCalibratedDataX[i] - DCcomponentX) +
+                MyTimeDomainPlot.Series[0].Points.AddXY(i * msPerSample, MSlocal.ActiveCalibratedDataX[i] - DCcomponentX);
+                MyTimeDomainPlot.Series[1].Points.AddXY(i * msPerSample, MSlocal.ActiveCalibratedDataY[i] - DCcomponentY);
+                MyTimeDomainPlot.Series[2].Points.AddXY(i * msPerSample, MSlocal.ActiveCalibratedDataZ[i] - DCcomponentZ);
+                MyTimeDomainPlot.Series[3].Points.AddXY(i * msPerSample, Math.Sqrt((MSlocal.ActiveCalibratedDataX[i] - DCcomponentX) * (MSlocal.ActiveCalibratedDataX[i] - DCcomponentX) +
                                                                                                   (MSlocal.ActiveCalibratedDataY[i] - DCcomponentY) * (MSlocal.ActiveCalibratedDataY[i] - DCcomponentY) +
                                                                                                   (MSlocal.ActiveCalibratedDataZ[i] - DCcomponentZ) * (MSlocal.ActiveCalibratedDataZ[i] - DCcomponentZ)));
             }

@@ -611,7 +611,7 @@ namespace MagnetometerViewer
         public void DownloadProcess(Object obj)
         {
             
-            ObjectDelegate MyFunction = (ObjectDelegate)obj;
+            ObjectDelegate reportProgress = (ObjectDelegate)obj;
 
             if (!_serialPort.IsOpen)
             {
@@ -647,27 +647,27 @@ namespace MagnetometerViewer
             RAWdata = new LargeByteArray((ulong)fileindex);
             GC.Collect();
 
-            int smpllp = 1;
-            int stsm = 0;
-            int idx=0;
+            int sector = 1;
+            int checksumOk = 0;
+            int tries=0;
             int S1 = 0;
             int S2 = 0;
             int ndefectsamples = 0;
             String defectnum = "";
             // Block addresses advance by 61 sectors of 512 bytes per measurement, starting at
-            // sector 1. For example numSD = 123 gives two iterations, smpllp = 1 and 62.
-            for (; smpllp < numSD; smpllp+=61)
+            // sector 1. For example numSD = 123 gives two iterations, sector = 1 and 62.
+            for (; sector < numSD; sector+=61)
             {
                 if (this.StopDLrequest == 1)
                 {
 
-                    MyFunction.Invoke("Download Stopped.", MMdata.NofMeasurements - 1, true);
+                    reportProgress.Invoke("Download Stopped.", MMdata.NofMeasurements - 1, true);
                     MS = MMdata.samples[0];
                     StopDLrequest = 0;
                     // When the download is stopped, the raw buffer is cut to the sectors actually
                     // read, minus the blocks skipped as defective, so it holds only the kept
                     // blocks back to back.
-                    long ressize = 512 * ((long)smpllp  - (long)61 * ndefectsamples - 1);
+                    long ressize = 512 * ((long)sector  - (long)61 * ndefectsamples - 1);
                     RAWdata.resize((ulong)ressize);
                     ExpomDownloading = 0;
                     DowloadButton.BeginInvoke(new Action(() => DowloadButton.Text = "Download Data"));
@@ -676,11 +676,11 @@ namespace MagnetometerViewer
                     return;
                 }
                 _serialPort.DiscardInBuffer();
-                stsm = 0; idx = 0;
+                checksumOk = 0; tries = 0;
                 // Each block is requested up to five times; after a checksum mismatch 'N' is sent
-                // and the loop re-sends 'M'. If all five tries fail, stsm stays 0 and the block is
-                // handled as defective below.
-                while (stsm == 0 && idx < 5)
+                // and the loop re-sends 'M'. If all five tries fail, checksumOk stays 0 and the
+                // block is handled as defective below.
+                while (checksumOk == 0 && tries < 5)
                 {
                     putSerialByte('M');
                     // Busy-waits until a full block of 512*61 bytes has arrived or Stop Download is
@@ -714,23 +714,23 @@ namespace MagnetometerViewer
                     int S2IN = SD_BufferFrag[(512 * 61) - 2] * 256 + SD_BufferFrag[(512 * 61) - 1];
                     if (S1IN == S1 && S2IN == S2)
                     {
-                        stsm = 1;
-                        idx = 0;
+                        checksumOk = 1;
+                        tries = 0;
                     }
                     else
                     {
-                        stsm = 0;
-                        idx++;
+                        checksumOk = 0;
+                        tries++;
                         putSerialByte('N'); // no
                     }
                 }
                 // Only blocks that start with the "MM2S" tag and passed the checksum are decoded
                 // and stored.
-                if (SD_BufferFrag[0] == 'M' && SD_BufferFrag[1] == 'M' && SD_BufferFrag[2] == '2' && SD_BufferFrag[3] == 'S' && stsm == 1)
+                if (SD_BufferFrag[0] == 'M' && SD_BufferFrag[1] == 'M' && SD_BufferFrag[2] == '2' && SD_BufferFrag[3] == 'S' && checksumOk == 1)
                 {
                     // Kept blocks are packed without gaps: each defective block before this one
                     // shifts the write position back by one block of 31232 bytes.
-                    ulong curuIndex = 512 * ((ulong)smpllp - 1) - (ulong)ndefectsamples * 512 * 61;
+                    ulong curuIndex = 512 * ((ulong)sector - 1) - (ulong)ndefectsamples * 512 * 61;
 
                     RAWdata.copyInto(SD_BufferFrag, curuIndex, 512 * 61);
                     measurementSample MD = new measurementSample(4096);
@@ -780,7 +780,7 @@ namespace MagnetometerViewer
                         MD.RawDataZ[t] = (short)((SD_BufferFrag[offset] << 8) | SD_BufferFrag[offset + 1]);
                     }
                     int Nimu = 1024;
-                    int Fimu = 2048;
+                    int IMUaxisBytes = 2048;
                     int IMUoffset = 0;
                     for (int t = 0; t < Nimu; t++)
                     {
@@ -789,17 +789,17 @@ namespace MagnetometerViewer
                         // start: 1024 samples per axis with each axis 2048 bytes apart.
                         IMUoffset = 2 * t + 76 + 24576;
                         MD.IMUdataX[t] = (short)((SD_BufferFrag[IMUoffset] << 8) | SD_BufferFrag[IMUoffset + 1]);
-                        MD.IMUdataY[t] = (short)((SD_BufferFrag[IMUoffset + Fimu] << 8) | SD_BufferFrag[IMUoffset + Fimu + 1]);
-                        MD.IMUdataZ[t] = (short)((SD_BufferFrag[IMUoffset + 2 * Fimu] << 8) | SD_BufferFrag[IMUoffset + 2 * Fimu + 1]);
+                        MD.IMUdataY[t] = (short)((SD_BufferFrag[IMUoffset + IMUaxisBytes] << 8) | SD_BufferFrag[IMUoffset + IMUaxisBytes + 1]);
+                        MD.IMUdataZ[t] = (short)((SD_BufferFrag[IMUoffset + 2 * IMUaxisBytes] << 8) | SD_BufferFrag[IMUoffset + 2 * IMUaxisBytes + 1]);
                     }
                     MD.TriggerSource = SD_BufferFrag[30800];
                     MMdata.addSample(MD);
 
 
-                    double progress = 100.0 * smpllp / numSD;
-                    int blocks_remaining = (numSD - smpllp) / 61;
+                    double progress = 100.0 * sector / numSD;
+                    int blocks_remaining = (numSD - sector) / 61;
                     
-                    MyFunction.Invoke(blocks_remaining.ToString() + " remaining (" + progress.ToString("F1") + "% done)", 0, false);
+                    reportProgress.Invoke(blocks_remaining.ToString() + " remaining (" + progress.ToString("F1") + "% done)", 0, false);
                 }
                 else // loop repeat for next sample after a time out once...
                 {
@@ -817,7 +817,7 @@ namespace MagnetometerViewer
 
             // finished with loop
             MS = MMdata.samples[0];
-            MyFunction.Invoke("Done.", MMdata.NofMeasurements - 1, true);
+            reportProgress.Invoke("Done.", MMdata.NofMeasurements - 1, true);
             StopDLrequest = 0;
             ExpomDownloading = 0;
             if (ndefectsamples > 0)

@@ -181,17 +181,17 @@ namespace MagnetometerViewer{
 		}
 		
 		public string getAsString(int[] versionArray){
-			string INFO_TIMELINE_VERSION;
-			INFO_TIMELINE_VERSION = "";
-			INFO_TIMELINE_VERSION = INFO_TIMELINE_VERSION + (versionArray[0].ToString()) + ".";
-			INFO_TIMELINE_VERSION = INFO_TIMELINE_VERSION + (versionArray[1].ToString()) + ".";
-			INFO_TIMELINE_VERSION = INFO_TIMELINE_VERSION + (versionArray[2].ToString());
+			string version;
+			version = "";
+			version = version + (versionArray[0].ToString()) + ".";
+			version = version + (versionArray[1].ToString()) + ".";
+			version = version + (versionArray[2].ToString());
 			// A zero fourth part is omitted: {2,1,0,0} gives "2.1.0".
 			if (versionArray[3]!=0){
-				INFO_TIMELINE_VERSION = INFO_TIMELINE_VERSION +"."+ (versionArray[3].ToString());	
+				version = version +"."+ (versionArray[3].ToString());	
 			}
 			
-			return INFO_TIMELINE_VERSION;
+			return version;
 		}
 		
 		
