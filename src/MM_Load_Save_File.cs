@@ -1797,8 +1797,8 @@ namespace MagnetometerViewer
                                 fsampling = 100;
                             // Frequency to FFT bin using the band's bin spacing. For example, 1500
                             // Hz in MF is 1500 / 10 = bin 150.
-                            int freqToUse = Convert.ToInt32(Math.Round(freqLo / fsampling));
-                            magfield = Math.Sqrt(Math.Pow(currSample.FFTdataX[freqToUse], 2.0) + Math.Pow(currSample.FFTdataY[freqToUse], 2.0) + Math.Pow(currSample.FFTdataZ[freqToUse], 2.0));
+                            int bin = Convert.ToInt32(Math.Round(freqLo / fsampling));
+                            magfield = Math.Sqrt(Math.Pow(currSample.FFTdataX[bin], 2.0) + Math.Pow(currSample.FFTdataY[bin], 2.0) + Math.Pow(currSample.FFTdataZ[bin], 2.0));
                         }
 
 

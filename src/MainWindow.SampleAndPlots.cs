@@ -50,12 +50,12 @@ namespace MagnetometerViewer
             getSelectedBand();
 
             int samples = 4096;
-            int IMUsamples = 2048;
-            int axes = 2;
-            // Reply frame: 2 axes-worth of bytes (2 bytes per sample) for each of X, Y, Z field
-            // waveforms, then 3 gyro blocks of 2048 bytes, then a 32-byte header region; 3*2*4096
-            // + 3*2048 + 32 = 30752 bytes.
-            int RxBufSize = 3 * axes * samples + 3 * IMUsamples + 28+4;
+            int IMUaxisBytes = 2048;
+            int bytesPerSample = 2;
+            // Reply frame: 2 bytes per sample for each of X, Y, Z field waveforms, then 3 gyro
+            // blocks of 2048 bytes, then a 32-byte header region; 3*2*4096 + 3*2048 + 32 = 30752
+            // bytes.
+            int RxBufSize = 3 * bytesPerSample * samples + 3 * IMUaxisBytes + 28+4;
             
             short temperature = 0;
 
@@ -144,10 +144,10 @@ namespace MagnetometerViewer
             for (i = 0; i < samples; i++)
             {
                 j = 2 * i + rxIdx;
-                // The field axes lie in three consecutive blocks of axes*samples = 8192 bytes
-                // each, so Y starts 8192 bytes after X and Z 8192 bytes after Y.
-                k = j + axes * samples;
-                kz = k + axes * samples;
+                // The field axes lie in three consecutive blocks of bytesPerSample*samples = 8192
+                // bytes each, so Y starts 8192 bytes after X and Z 8192 bytes after Y.
+                k = j + bytesPerSample * samples;
+                kz = k + bytesPerSample * samples;
 
                 // Each sample is big-endian: high byte first, cast to short so values from 0x8000
                 // up come out negative.
@@ -162,15 +162,15 @@ namespace MagnetometerViewer
             rxIdx += 3 * samples * 2;
             
             // Each gyro axis holds 1024 samples, i.e. 2048 bytes, which is why the Y and Z blocks
-            // lie IMUsamples bytes apart.
+            // lie IMUaxisBytes apart.
             int IMUsamplesByAxis = 1024;
             int m = 0;
             for (i = 0; i < IMUsamplesByAxis; i++)
             {
                 m = 2 * i + rxIdx;
                 MS.IMUdataX[i] = (short)((RawBuf[m] << 8) | (RawBuf[m + 1]));
-                MS.IMUdataY[i] = (short)((RawBuf[m + IMUsamples] << 8) | (RawBuf[m + IMUsamples + 1]));
-                MS.IMUdataZ[i] = (short)((RawBuf[m + 2 * IMUsamples] << 8) | (RawBuf[m + 2 * IMUsamples + 1]));
+                MS.IMUdataY[i] = (short)((RawBuf[m + IMUaxisBytes] << 8) | (RawBuf[m + IMUaxisBytes + 1]));
+                MS.IMUdataZ[i] = (short)((RawBuf[m + 2 * IMUaxisBytes] << 8) | (RawBuf[m + 2 * IMUaxisBytes + 1]));
             }
             
 

@@ -763,21 +763,21 @@ namespace MagnetometerViewer
                     MD.DataSizeX = 256 * SD_BufferFrag[70] + SD_BufferFrag[71];
                     MD.DataSizeY = 256 * SD_BufferFrag[72] + SD_BufferFrag[73];
                     MD.DataSizeZ = 256 * SD_BufferFrag[74] + SD_BufferFrag[75];
-                    int offset = 0;
+                    int posZ = 0;
                     for (int t = 0; t < MD.DataSizeX; t++)
                     {
-                        int FFTposX;
-                        int FFTposY;
+                        int posX;
+                        int posY;
 
                         // Axis data starts at byte 76 as big-endian 16-bit samples; the Y samples
                         // follow the X samples, and Z follows Y, each block spanning DataSize*2
                         // bytes.
-                        FFTposX = 2 * t + 76;
-                        FFTposY = FFTposX + n * MD.DataSizeX;
-                        offset = FFTposY + n * MD.DataSizeY;
-                        MD.RawDataX[t] = (short)((SD_BufferFrag[FFTposX] << 8) | SD_BufferFrag[FFTposX + 1]);
-                        MD.RawDataY[t] = (short)((SD_BufferFrag[FFTposY] << 8) | SD_BufferFrag[FFTposY + 1]);
-                        MD.RawDataZ[t] = (short)((SD_BufferFrag[offset] << 8) | SD_BufferFrag[offset + 1]);
+                        posX = 2 * t + 76;
+                        posY = posX + n * MD.DataSizeX;
+                        posZ = posY + n * MD.DataSizeY;
+                        MD.RawDataX[t] = (short)((SD_BufferFrag[posX] << 8) | SD_BufferFrag[posX + 1]);
+                        MD.RawDataY[t] = (short)((SD_BufferFrag[posY] << 8) | SD_BufferFrag[posY + 1]);
+                        MD.RawDataZ[t] = (short)((SD_BufferFrag[posZ] << 8) | SD_BufferFrag[posZ + 1]);
                     }
                     int Nimu = 1024;
                     int IMUaxisBytes = 2048;
